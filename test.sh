@@ -3,7 +3,9 @@
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 log=$(mktemp)
-dotnet test WebControls.sln "$@" 2>&1 | tee "$log"
+# Mono's WinForms (the drop-down of pinEdit's Toolbar editor) needs an X display: a virtual one if there is none.
+xvfb=(); [ -z "$DISPLAY" ] && command -v xvfb-run >/dev/null && xvfb=(xvfb-run -a)
+"${xvfb[@]}" dotnet test WebControls.sln "$@" 2>&1 | tee "$log"
 rc=${PIPESTATUS[0]}
 line=$(grep -E "(Passed|Failed)! +- +Failed: +[0-9]+, Passed: +[0-9]+" "$log" | tail -1)
 failed=$(sed -E 's/.*Failed: +([0-9]+),.*/\1/' <<<"$line")

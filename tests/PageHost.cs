@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Specialized;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.Hosting;
 using System.Web.UI;
 
 namespace Tests
@@ -26,12 +29,39 @@ namespace Tests
         }
 
         public Control Form1 => Controls[0];
-
-        protected override NameValueCollection DeterminePostBackMode() => PostData;
     }
 
     public static class PageHost
     {
+        /// <summary>
+        /// The request as the host hands it over: a GET, or a form POST of the posted fields.
+        /// Under Mono, Request.ApplicationPath is null without a worker request, and view state
+        /// is only loaded when the page's own DeterminePostBackMode has read a posted form.
+        /// </summary>
+        class WorkerRequest : SimpleWorkerRequest
+        {
+            readonly byte[] m_body;
+
+            public WorkerRequest(string query, NameValueCollection post, TextWriter output) : base("/", SiteRoot, "Default.aspx", query, output)
+            {
+                if (post != null)
+                    m_body = Encoding.UTF8.GetBytes(string.Join("&", post.AllKeys.Select(k => HttpUtility.UrlEncode(k) + "=" + HttpUtility.UrlEncode(post[k]))));
+            }
+
+            // Outside a hosted domain the base maps nothing.
+            public override string MapPath(string path) => Path.Combine(SiteRoot, path.TrimStart('/'));
+            public override string GetHttpVerbName() => m_body == null ? "GET" : "POST";
+            public override byte[] GetPreloadedEntityBody() => m_body;
+            public override bool IsEntireEntityBodyIsPreloaded() => true;
+
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (m_body != null && index == HeaderContentType) return "application/x-www-form-urlencoded";
+                if (m_body != null && index == HeaderContentLength) return m_body.Length.ToString();
+                return base.GetKnownRequestHeader(index);
+            }
+        }
+
         static PageHost()
         {
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
@@ -54,13 +84,13 @@ namespace Tests
         public static string Run(TestPage page, NameValueCollection post = null, string query = "")
         {
             var writer = new StringWriter();
-            var ctx = new HttpContext(new HttpRequest("Default.aspx", "http://localhost/Default.aspx" + (query.Length > 0 ? "?" + query : ""), query),
-                                      new HttpResponse(writer));
+            var ctx = new HttpContext(new WorkerRequest(query, post, writer));
             HttpContext.Current = ctx;
             page.PostData = post;
             try
             {
                 page.ProcessRequest(ctx);
+                ctx.Response.Flush();
             }
             finally
             {

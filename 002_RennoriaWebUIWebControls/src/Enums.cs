@@ -86,6 +86,17 @@ namespace Rennoria.Web.UI.WebControls
 		Developer = 2,
 	}
 
+	/// <summary>
+	/// MonthYear shows the month and the year. The calendar title shows the month name only for
+	/// ShortMonthName, the NavCalendar day picker only for MonthName.
+	/// </summary>
+	public enum MonthWeekTitleFormat
+	{
+		MonthYear = 0,
+		MonthName = 1,
+		ShortMonthName = 2,
+	}
+
 	public enum NavCalendarDirection
 	{
 		Vertical = 0,
@@ -169,5 +180,6 @@ namespace Rennoria.Web.UI.WebControls
 		NavCalendar_Today = 38,
 		TimelinePro_Group = 39,
 		TimelinePro_Cell = 40,
+		Timeline_CalendarCell = 41,
 	}
 }

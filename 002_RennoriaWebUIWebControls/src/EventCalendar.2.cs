@@ -9,11 +9,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Rennoria.Web.UI.WebControls.Config;
 using Rennoria.Web.UI.WebControls.Design;
-using Rennoria.Web.UI.WebControls.Drawing;
-using Rennoria.Web.UI.WebControls.Util;
-using Rennoria.Web.UI.WebControls.Validators;
 
 namespace Rennoria.Web.UI.WebControls {
 	public sealed partial class EventCalendar : BaseWebControl {

@@ -12,7 +12,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
 using Rennoria.Web.UI.WebControls.Design;
-using Rennoria.Web.UI.WebControls.Licensing;
+using static Rennoria.Licensing;
 
 #endregion
 

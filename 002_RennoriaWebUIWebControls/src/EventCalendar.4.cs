@@ -12,7 +12,7 @@ namespace Rennoria.Web.UI.WebControls
 	using System.Collections;
 	using System.Security.Cryptography;
 	using System.Globalization;
-	using Rennoria.Web.UI.WebControls.Licensing;
+	using static Rennoria.Licensing;
 	using Rennoria.Web.UI.WebControls.Design;
 
 	/// <summary>

@@ -3,8 +3,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections;
 using System.Drawing.Design;
-using Rennoria.Web.UI.WebControls.Util;
-using Rennoria.Web.UI.WebControls.Licensing;
 using System.Drawing;
 using System.Globalization;
 using Rennoria.Web.UI.WebControls.Design;

@@ -7,7 +7,6 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Drawing.Design;
 using System.Globalization;
-using Rennoria.Web.UI.WebControls.Licensing;
 
 namespace Rennoria.Web.UI.WebControls
 {

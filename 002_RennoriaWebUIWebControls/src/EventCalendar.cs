@@ -16,8 +16,7 @@ using System.Web.Caching;
 using System.Security.Permissions;
 
 using Rennoria.Web.UI.WebControls.Design;
-using Rennoria.Web.UI.WebControls.Licensing;
-using Rennoria.Web.UI.WebControls.Util;
+using static Rennoria.Licensing;
 using Rennoria.Web.UI.WebControls;
 
 namespace Rennoria.Web.UI.WebControls
@@ -83,9 +82,6 @@ namespace Rennoria.Web.UI.WebControls
 		private ResourceDataProperties _resourceDataProperties;
 
 		private DataKeyCollection _dataKeys;
-		private ItemDataProperties _itemDataProperties;
-		private ItemDataProperties _spanItemDataProperties;
-		private ItemDataProperties _nonspanItemDataProperties;
 
 		#region Render Methods
 		
@@ -286,7 +282,7 @@ namespace Rennoria.Web.UI.WebControls
 				// -1 means "not yet worked out". Once a value is set it is reused for the rest of
 				// the request. In design mode it is worked out again on every read, so property
 				// edits in the designer show at once.
-				if (_RenderRows == -1 || Util.Util.IsDesignMode(this))
+				if (_RenderRows == -1 || Util.IsDesignMode(this))
 				{
 					switch(Mode)
 					{
@@ -384,7 +380,7 @@ namespace Rennoria.Web.UI.WebControls
 			{
 				// Cached the same way as RenderRows: -1 means not worked out, and in design mode
 				// it is worked out again on every read.
-				if (_RenderColumns == -1 || Util.Util.IsDesignMode(this))
+				if (_RenderColumns == -1 || Util.IsDesignMode(this))
 				{
 					switch(Mode)
 					{
@@ -1346,9 +1342,6 @@ namespace Rennoria.Web.UI.WebControls
 
 		#region XHTML Render Control Methods
 	
-		private CalendarItemCollection _Items = null;
-		private CalendarItemCollection _InnerItems = null;
-		private CalendarItemCollection _ItemBobs = null;
 
 		#endregion XHTML Render Control Methods
 		#endregion Methods

@@ -13,7 +13,6 @@ using System.Drawing.Design;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 
-using Rennoria.Util;
 using Rennoria.Web.UI.WebControls.Design;
 
 namespace Rennoria.Web.UI.WebControls {

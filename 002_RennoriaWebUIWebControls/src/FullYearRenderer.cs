@@ -1,5 +1,4 @@
 using System.Web.UI.WebControls;
-using Rennoria.Util;
 using System;
 using System.Web.UI;
 using System.Globalization;

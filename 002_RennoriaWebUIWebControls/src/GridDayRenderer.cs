@@ -7,7 +7,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Rennoria.Util;
+using static Rennoria.Web.UI.WebControls.Util;
 
 namespace Rennoria.Web.UI.WebControls
 {

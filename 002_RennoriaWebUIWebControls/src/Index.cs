@@ -11,7 +11,7 @@ using System.Web.UI;				// HtmlTextWriter.
 using System.Web.UI.WebControls;
 
 namespace Rennoria.Web.UI.WebControls {
-    using Util;
+    using static Util;
 
     // 05 ******************************************
     #region [06 Public Property  - YearProperties]

@@ -2,9 +2,7 @@ using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections;
-using Rennoria.Web.UI.WebControls.SideEffect.AutoPostBack;
-using Rennoria.Web.UI.WebControls.Util;
-using QwHyperLink = Rennoria.Web.UI.WebControls.SideEffect.AutoPostBack.AutoPostBackHyperLink;
+using static Rennoria.Web.UI.WebControls.Util;
 
 namespace Rennoria.Web.UI.WebControls
 {

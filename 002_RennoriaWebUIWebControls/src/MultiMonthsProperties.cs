@@ -40,9 +40,9 @@ public sealed class MultiMonthsProperties : ModeProperties {
             }
 
             set {
-                // Only None and Week are accepted; any other HighlightMode value throws even if
-                // the enum defines it.
-                if(value!=HighlightMode.None && value!=HighlightMode.Week) {
+                // Only Month and Week are accepted; any other value, such as an undefined numeric
+                // cast, throws.
+                if(value!=HighlightMode.Month && value!=HighlightMode.Week) {
                     string exString = AssemblyResourceManager.GetString("EX_InvalidHighlightMode");
                     throw new System.ArgumentOutOfRangeException("MultiMonths.HighlightMode",exString);
                 }

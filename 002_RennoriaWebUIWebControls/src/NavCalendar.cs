@@ -6,7 +6,7 @@ namespace Rennoria.Web.UI.WebControls
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using System.ComponentModel;
-	using Util;
+	using static Util;
     using System.Globalization;
 
 	/// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Collections;
-using Rennoria.Web.UI.WebControls.Util;
-using Rennoria.Web.UI.WebControls.BehaviorImpl;
 
 namespace Rennoria.Web.UI.WebControls
 {

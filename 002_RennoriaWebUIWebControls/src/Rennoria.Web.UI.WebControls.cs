@@ -6,8 +6,7 @@ using System.Web.UI;
 using System.ComponentModel.Design;
 using System.Web.UI.WebControls;
 using Rennoria.Web.UI.WebControls.Design;
-using Rennoria.Web.UI.WebControls.Licensing;
-using Rennoria.Web.UI.WebControls.Util;
+using static Rennoria.Web.UI.WebControls.Util;
 using System.Windows.Forms;
 
 namespace Rennoria.Web.UI.WebControls

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Web.UI;
-using Rennoria.Web.UI.WebControls.Data;
 
 namespace Rennoria.Web.UI.WebControls
 {

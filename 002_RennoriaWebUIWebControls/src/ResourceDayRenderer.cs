@@ -3,7 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Rennoria.Web.UI.WebControls.Util;
+using static Rennoria.Web.UI.WebControls.Util;
 
 namespace Rennoria.Web.UI.WebControls
 {

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
-using Rennoria.Util;
 using System.Drawing;
 using System.Drawing.Design;
 using System.ComponentModel.Design;
@@ -414,13 +413,13 @@ namespace Rennoria.Web.UI.WebControls {
 			itemLink.Text=text;
 			// The link posts back to the parent calendar with postbackText, for example
 			// "ModeWeek", as the argument. The calendar switches the view from that argument.
-			itemLink.NavigateUrl=Rennoria.Util.StringUtil.GetPostBackString(
+			itemLink.NavigateUrl=Util.StringUtil.GetPostBackString(
 				this.Page,
 				ParentEventCalendar,
 				postbackText);
 			itemLink.MergeStyle(tis);
 		    // 清除不支持样式
-			Rennoria.Util.Render.ClearUnsafeStyleWithBackground(itemLink);
+			Util.Render.ClearUnsafeStyleWithBackground(itemLink);
 			cell.Controls.Add(itemLink);
 		   
 			// This is raised before rendering so handlers can still change the link or the cell.
@@ -436,7 +435,7 @@ namespace Rennoria.Web.UI.WebControls {
         /// When nothing is marked, callers fall back to GetModeText.
         /// </summary>
         private string GetModeSelectedText(string src) {
-            return Rennoria.Util.StringUtil.GetTagString(src, "selected", false);
+            return Util.StringUtil.GetTagString(src, "selected", false);
         }
         /// <summary>
         /// Returns the text with the "selected" marked part removed, so the plain label never shows
@@ -444,7 +443,7 @@ namespace Rennoria.Web.UI.WebControls {
         /// </summary>
         private string GetModeText(string src) {
             string src2 = src;
-            string selectString = Rennoria.Util.StringUtil.GetTagString(src, "selected", true);
+            string selectString = Util.StringUtil.GetTagString(src, "selected", true);
 
             if (selectString.Length > 0)
                 src2 = src2.Replace(selectString, "");
@@ -473,7 +472,7 @@ namespace Rennoria.Web.UI.WebControls {
 				itemLink.MergeStyle(tis);
 
                 // 清除不支持样式
-				Rennoria.Util.Render.ClearUnsafeStyleWithBackground(itemLink);
+				Util.Render.ClearUnsafeStyleWithBackground(itemLink);
 				cell.Controls.Add(itemLink);
 			
 				cell.RenderControl(writer);
@@ -610,14 +609,14 @@ namespace Rennoria.Web.UI.WebControls {
 		/// button is skipped.
 		/// </summary>
 		private bool EditionContainThisModeCheck(CalendarMode mode) {
-			return Rennoria.Util.Render.EditionCheck(this.ParentEventCalendar.AuthorizedControls,mode.ToString());
+			return Util.Render.EditionCheck(this.ParentEventCalendar.AuthorizedControls,mode.ToString());
 		}
 		protected override void RenderContents(HtmlTextWriter writer) {
 			// Rendering stops here when the parent check fails, and nothing of the table is
 			// written.
 			if (!CheckParentAndAlarm(writer)) return;
 			// The whole toolbar is skipped when its own type name does not pass the check.
-			if (!Rennoria.Util.Render.EditionCheck(this.ParentEventCalendar.AuthorizedControls,this.GetType().Name)) 
+			if (!Util.Render.EditionCheck(this.ParentEventCalendar.AuthorizedControls,this.GetType().Name)) 
                 return;
             // 输出样式设置
             if (this.PropertySkin.Length > 0)
@@ -705,7 +704,7 @@ namespace Rennoria.Web.UI.WebControls {
 					case "NC":
 						// This check uses the literal "NavCalendar" name, not a CalendarMode
 						// value.
-						if(Rennoria.Util.Render.EditionCheck(this.ParentEventCalendar.AuthorizedControls,"NavCalendar")==false)
+						if(Util.Render.EditionCheck(this.ParentEventCalendar.AuthorizedControls,"NavCalendar")==false)
 							continue;
 						if(this.ChildNavCalendar!=null){
 							this.RenderNavCalendarButton(writer);

@@ -751,7 +751,7 @@ namespace Rennoria.Web.UI.WebControls
 
 				return defaultvalue;
 			}
-			internal static System.Web.UI.WebControls.TitleFormat GetAttributeTitleFormat(System.Xml.XmlNode node, string attribute, TitleFormat defaultvalue)
+			internal static MonthWeekTitleFormat GetAttributeTitleFormat(System.Xml.XmlNode node, string attribute, MonthWeekTitleFormat defaultvalue)
 			{
 				foreach (XmlAttribute att in node.Attributes)
 				{
@@ -759,8 +759,8 @@ namespace Rennoria.Web.UI.WebControls
 					{
 						try
 						{
-							TitleFormat fm = (TitleFormat)System.Enum.Parse(typeof(TitleFormat), att.Value, true);
-							if (System.Enum.IsDefined(typeof(TitleFormat), fm))
+							MonthWeekTitleFormat fm = (MonthWeekTitleFormat)System.Enum.Parse(typeof(MonthWeekTitleFormat), att.Value, true);
+							if (System.Enum.IsDefined(typeof(MonthWeekTitleFormat), fm))
 							{
 								return fm;
 							}
@@ -2936,7 +2936,7 @@ namespace Rennoria.Web.UI.WebControls
 			/// <returns></returns>
 			internal static string Left(string value, int length)
 			{
-				return value.Substring(0, length);
+				return value.Substring(0, Math.Min(length, value.Length));
 			}
 			/// <summary>
 			/// Rights the specified value.

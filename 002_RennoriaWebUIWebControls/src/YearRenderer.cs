@@ -3,7 +3,6 @@ using Rennoria.Web.UI;
 using System.Collections;
 using System.Globalization;
 using System.ComponentModel.Design;
-using Rennoria.Util;
 using System.Resources;
 using System.Web.UI;
 using System.Web.UI.WebControls;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using Rennoria.Web.UI.WebControls;
-using Rennoria.Web.UI.WebControls.Util;
+using static Rennoria.Web.UI.WebControls.Util;
 
 namespace Rennoria.Web.UI
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Rennoria.Web.UI.WebControls.Util;
+using static Rennoria.Web.UI.WebControls.Util;
 using Rennoria.Web.UI;
 using Rennoria.Web.UI.WebControls;
 

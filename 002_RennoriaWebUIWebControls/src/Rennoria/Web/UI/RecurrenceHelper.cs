@@ -1,5 +1,4 @@
 using System;
-using Rennoria.Web.UI.WebControls.Util;
 using Rennoria.Web.UI;
 using Rennoria.Web.UI.WebControls;
 

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Xml.Xsl;
 
 
-using Rennoria.Web.UI.WebControls.Util;
 
 namespace Rennoria.Web.UI
 {

@@ -1,6 +1,6 @@
 using System;
 using Rennoria.Web.UI.WebControls;
-using Rennoria.Web.UI.WebControls.Util;
+using static Rennoria.Web.UI.WebControls.Util;
 
 namespace Rennoria.Web.UI
 {

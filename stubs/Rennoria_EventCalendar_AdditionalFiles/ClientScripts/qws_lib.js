@@ -1,0 +1,1 @@
+/* Stand-in for the calendar's client script library, which is not in the tree. */
