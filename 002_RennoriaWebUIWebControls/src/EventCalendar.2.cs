@@ -212,9 +212,9 @@ namespace Rennoria.Web.UI.WebControls {
 				return _DefaultMode;
 			}
 			set {
-				// This range check relies on Month and TimelinePro being the lowest and highest
+				// This range check relies on FullYear and TimelinePro being the lowest and highest
 				// CalendarMode values.
-				if((int)value < (int)CalendarMode.Month || (int)value > (int)CalendarMode.TimelinePro)
+				if((int)value < (int)CalendarMode.FullYear || (int)value > (int)CalendarMode.TimelinePro)
 				{
 					string msg = AssemblyResourceManager.GetString("EX_InvalidCalendarMode");
 					throw new ArgumentException(msg);
