@@ -14,6 +14,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        <p><a href="Calendar.aspx">EventCalendar example</a></p>
         <pin:pinEdit ID="Editor" runat="server" Width="600px" Height="250px" Text="Edit this text." OnChange="Editor_Change" />
         <p><asp:Button ID="Submit" runat="server" Text="Submit" /></p>
         <p>Changed text: <asp:Label ID="Result" runat="server" EnableViewState="false" /></p>

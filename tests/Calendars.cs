@@ -1,6 +1,10 @@
 using System;
 using System.ComponentModel;
 using Rennoria.Web.UI.WebControls;
+using Xunit;
+
+// The licence context is process-wide: tests that swap it must not overlap the others.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {

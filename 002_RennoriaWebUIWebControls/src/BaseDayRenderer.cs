@@ -418,7 +418,7 @@ namespace Rennoria.Web.UI.WebControls
             td.CssClass = "qwsec_D_HourVertHeader";
             tr.Controls.Add(td);
 
-            bool[] enableSlots = GetEnableSlots(ParentEventCalendar.InnerItems, VisibleDate, null, Day.DisableHourLinkIfHasEvents, true);
+            bool[] enableSlots = GetEnableSlots(ParentEventCalendar.InnerItems, VisibleDate, null, Day.DisableHourLinkIfHasEvents, false);
 
             td.Controls.Add(GetVertHeaders(VisibleDate, Day.CellHeight, enableSlots, string.Empty));
 
@@ -727,7 +727,7 @@ namespace Rennoria.Web.UI.WebControls
                 items = ParentEventCalendar.InnerItems;
             }
 
-            bool[] enableSlots = GetEnableSlots(items, date, resource, Day.DisableNewLinkIfHasEvents, true);
+            bool[] enableSlots = GetEnableSlots(items, date, resource, Day.DisableNewLinkIfHasEvents, false);
 
             for (int i = 0; i < RenderRows; i++)
             {
@@ -1886,7 +1886,7 @@ namespace Rennoria.Web.UI.WebControls
 
         protected void GetEnableCells(ref bool[] enableCells, IList items, DateTime date, bool checkEvents)
         {
-            GetEnableCells(ref enableCells, items, date, Day.AvailableTime, Day.UnavailableTime, checkEvents, true);
+            GetEnableCells(ref enableCells, items, date, Day.AvailableTime, Day.UnavailableTime, checkEvents, false);
         }
 
         /// <summary>

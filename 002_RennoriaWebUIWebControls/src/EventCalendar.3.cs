@@ -1126,9 +1126,16 @@ namespace Rennoria.Web.UI.WebControls {
 
         protected override void CreateChildControls()
         {
-            // The hierarchy is rebuilt from scratch, and child view state is cleared afterwards so
-            // that old child state is not applied to the new controls.
+            // The hierarchy is rebuilt from scratch. Each child takes its saved state by position
+            // when it is added, and the rest is cleared afterwards.
             Controls.Clear();
+
+            // Items not kept in view state (see SaveViewState) are not rebuilt, so their saved
+            // child state would land on the controls that take their places.
+            if (this.EnableDataViewState == false || this.Mode == CalendarMode.Year)
+            {
+                ClearChildViewState();
+            }
 
             // Instantiate the child controls of the EventCalendar based on mode.
             CreateControlHierarchy(false, false);

@@ -1261,6 +1261,16 @@ namespace Rennoria.Web.UI.WebControls
 		{
 		}
 
+		/// <summary>
+		/// Resolving ParentToolbar registers this calendar with the toolbar, so the toolbar has its
+		/// NC button even when it renders before this calendar.
+		/// </summary>
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			Toolbar toolbar = ParentToolbar;
+		}
+
         #endregion
 
         #region rendering implements

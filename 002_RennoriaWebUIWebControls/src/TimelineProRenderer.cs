@@ -97,7 +97,7 @@ namespace Rennoria.Web.UI.WebControls
 			ArrayList ret = new ArrayList();
 
 			ArrayList arr = new ArrayList();
-			String lastKeyStr = String.Empty;
+			String lastKeyStr = null;
 
 			foreach (CalendarItem row in ParentEventCalendar.InnerItems)
 			{

@@ -387,14 +387,6 @@ namespace Rennoria.Web.UI.WebControls
 
             foreach (CalendarItem Item in ParentEventCalendar.InnerItems)
             {
-                // A MaxDisplayItems of 0 or less means no limit. The check runs before the next
-                // item is looked at, so it only counts items already rendered.
-                if (Year.MaxDisplayItems > 0 && EventCounter == Year.MaxDisplayItems)
-                {
-                    NeedMore = true;
-                    break;
-                }
-
                 // An item belongs to this month when its start month is at or before it and its
                 // end month is at or after it, so items that span several months appear in each of
                 // them.
@@ -404,6 +396,14 @@ namespace Rennoria.Web.UI.WebControls
                 {
                     if (!Year.ShowSpanItemsOnly || Item.Span)
                     {
+                        // A MaxDisplayItems of 0 or less means no limit. The "more" link is needed
+                        // only when one more item of this month is met after the limit.
+                        if (Year.MaxDisplayItems > 0 && EventCounter == Year.MaxDisplayItems)
+                        {
+                            NeedMore = true;
+                            break;
+                        }
+
                         // Items are drawn in their inline form within month cells.
                         Item.IsInline = true;
                         (Item).Render(writer);

@@ -106,13 +106,13 @@ namespace Rennoria.Web.UI
 						break;
 				}
 
-				// Extra dates are added only when the included span covers the whole requested
-				// range, and they skip exclusion and occurrence limits.
+				// Extra dates are added when the included span overlaps the requested range, and
+				// they skip exclusion and occurrence limits.
 				ArrayList includeDates = DateTimeUtil.GetIncludeDates(item.RepeatIncludeDates, ParentEventCalendar.ItemData.IncludeDateFormat);
                    
 				foreach(DateTime[] include in includeDates)
 				{
-					if (include[0] <= startDate && include[1] >= endDate)
+					if (include[0] <= endDate && include[1] >= startDate)
 					{
 						CalendarItem newItem = (CalendarItem)item.Clone();
 						newItem.StartDate = include[0];
