@@ -101,6 +101,8 @@ function qws_DayView(data) {
 	this.id = id;
 	var main = qws_el(id + "_main");
 	if (main) main.style.visibility = "visible";
+	// ResourceDay's resource name cells are rendered hidden.
+	for (var r = 0; qws_el(id + "_r" + r); r++) qws_el(id + "_r" + r).style.display = "";
 	var sdiv = qws_el(id + "_sdiv"), tdiv = qws_el(id + "_tdiv"), tops = [];
 	for (var c = 0; c < columns.length; c++) {
 		var col = columns[c];
