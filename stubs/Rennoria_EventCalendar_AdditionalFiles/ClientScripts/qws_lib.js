@@ -73,7 +73,8 @@ function qws_MonthWeekView(data) {
 			}
 			qws_place(it, rdiv, cell, cells[last], qws_offset(cell, rdiv).top + 2 + lane * itemHeight, itemHeight - 4);
 		}
-		// Each cell with hidden items gets the calendar's MoreText.
+		// Each cell with hidden items gets the calendar's MoreText, a link to the day where its
+		// header has one.
 		if (max > 0 && lanes > max) {
 			for (var i = 0; i < items.length; i++) {
 				var c = outlook ? Math.floor(+items[i][8] / rowCount) : +items[i][8];
@@ -82,7 +83,9 @@ function qws_MonthWeekView(data) {
 					var more = document.createElement("div");
 					more.className = g[14] || "qwsec_MoreText";
 					more.style.position = "absolute";
-					more.innerHTML = g[13];
+					var link = qws_el(id + "_mw_row" + r + "colhead" + c);
+					link = link && link.getElementsByTagName("a")[0];
+					more.innerHTML = link ? "<a href=\"" + link.href + "\">" + g[13] + "</a>" : g[13];
 					rdiv.appendChild(more);
 					var o = qws_offset(cells[c], rdiv);
 					more.style.left = o.left + "px";
