@@ -978,26 +978,11 @@ namespace Rennoria.Web.UI.WebControls
 		}
 
 		/// <summary>
-		/// Renders the content alone: the template instantiated into the item. An item without one
-		/// shows what the calendar's default item template shows, a link with the title.
+		/// Renders the content alone: the template instantiated into the item.
 		/// </summary>
 		internal void RenderItemContent(HtmlTextWriter writer)
 		{
-			if (HasControls())
-			{
-				RenderChildren(writer);
-				return;
-			}
-
-			if (NavigateUrl.Length > 0)
-				writer.AddAttribute(HtmlTextWriterAttribute.Href, NavigateUrl);
-			if (Description.Length > 0)
-				writer.AddAttribute(HtmlTextWriterAttribute.Title, Description);
-			if (!ForeColor.IsEmpty)
-				writer.AddStyleAttribute(HtmlTextWriterStyle.Color, ColorTranslator.ToHtml(ForeColor));
-			writer.RenderBeginTag(HtmlTextWriterTag.A);
-			writer.Write(Title);
-			writer.RenderEndTag();
+			RenderChildren(writer);
 		}
 
 		#endregion

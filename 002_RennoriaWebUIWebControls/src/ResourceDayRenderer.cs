@@ -194,8 +194,8 @@ namespace Rennoria.Web.UI.WebControls
 			string availableTime = resourceItem.AvailableTime.Length > 0 ? resourceItem.AvailableTime : Day.AvailableTime;
 			string unavailableTime = resourceItem.UnavailableTime.Length > 0 ? resourceItem.UnavailableTime : Day.UnavailableTime;
 			ArrayList oItemsForThisResource = GetItemsForResource(resourceItem.ResourceValue);
-			// Slots start disabled, so only the available ranges open them.
-			GetEnableCells(ref enableCells, oItemsForThisResource, VisibleDate, availableTime, unavailableTime, checkEvents, false);
+			// The final true allows overlapping events, since one resource's items may overlap.
+			GetEnableCells(ref enableCells, oItemsForThisResource, VisibleDate, availableTime, unavailableTime, checkEvents, true);	// resource collection has overlapped events the way they are implemented
 		}
 
 		private void RenderHeader(HtmlTextWriter writer, string panelID, int[] columnSpan, bool isFreezingHeader)
