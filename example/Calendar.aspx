@@ -66,6 +66,7 @@
 <!DOCTYPE html>
 <html>
 <head>
+    <meta charset="utf-8">
     <title>EventCalendar example</title>
 </head>
 <body>

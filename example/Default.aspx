@@ -10,6 +10,7 @@
 <!DOCTYPE html>
 <html>
 <head>
+    <meta charset="utf-8">
     <title>pinEdit example</title>
 </head>
 <body>

@@ -93,8 +93,19 @@ namespace Tests
 			// The layout data the page hands its script puts Beta (cal_E1) in the first row of the day, above Alpha (cal_E0).
 			Assert.Contains(">Alpha<", month);
 			Assert.Matches(@"\['cal_E1',(?:'[^']*',){6}'0',.*\['cal_E0',(?:'[^']*',){6}'1',", month);
-			var timeline = Run(CalendarMode.TimelinePro, cal => { Map(cal.ItemData, t); cal.TimelinePro.GroupByFields.Add("Group"); });
+			// Given Green first, the groups still come in order.
+			var timeline = Run(CalendarMode.TimelinePro, cal => { Map(cal.ItemData, Events(t.Rows[1].ItemArray, t.Rows[0].ItemArray)); cal.TimelinePro.GroupByFields.Add("Group"); });
 			Assert.True(timeline.IndexOf("Blue") > 0 && timeline.IndexOf("Blue") < timeline.IndexOf("Green"));
+		}
+
+		// A DateTime column keeps its day whatever the calendar's Culture (en-GB reads 03/04 as 3 April).
+		[Fact]
+		public void ItemData_DatesKeepTheirValueInTheCalendarsCulture()
+		{
+			List<CalendarItem> items = null;
+			var t = Events(Row(1, "Dentist", Mar4.AddHours(9), Mar4.AddHours(10)), Row(2, "Fair", new DateTime(2026, 3, 20, 9, 0, 0), new DateTime(2026, 3, 20, 10, 0, 0)));
+			Run(CalendarMode.Month, cal => { cal.Culture = "en-GB"; Map(cal.ItemData, t); }, cal => items = cal.Items.Cast<CalendarItem>().ToList());
+			Assert.Equal("Dentist@2026-03-04 09:00 Fair@2026-03-20 09:00", string.Join(" ", items.Select(i => i.Title + "@" + i.StartDate.ToString("yyyy-MM-dd HH:mm"))));
 		}
 
 		// Job 13
@@ -121,6 +132,10 @@ namespace Tests
 			var month = Run(CalendarMode.Month, setup);
 			Assert.Contains("<span class=\"cssHoliday qwsecs\">Founders Day</span>", month);
 			Assert.Contains(">Spring Fair</span>", month);
+			// Only a name and a date mapped: the holiday does not repeat.
+			var plain = Run(CalendarMode.Month, cal => { setup(cal); cal.HolidayData.CssClassField = cal.HolidayData.RepeatField = cal.HolidayData.RepeatModeField = ""; });
+			Assert.Contains(">Founders Day</span>", plain);
+			Assert.DoesNotContain("Spring Fair", plain);
 
 			var day = Run(CalendarMode.ResourceDay, setup);
 			Assert.Contains("Room One", day);
@@ -241,15 +256,17 @@ namespace Tests
 		[InlineData("cell", "Dentist@04")]
 		[InlineData("current", "Standup@02")]
 		[InlineData("item", "Dentist@04")]
+		// iCalendar dates are Gregorian in any culture.
+		[InlineData("th-TH", "Dentist@04 Standup@02")]
 		public void Export_ICalendarCarriesDatesRRuleAndExDate(string kind, string expected)
 		{
 			HttpResponse response = null;
-			var body = Run(CalendarMode.Month, TwoItems, cal =>
+			var body = Run(CalendarMode.Month, cal => { TwoItems(cal); if (kind == "th-TH") cal.Culture = kind; }, cal =>
 			{
 				response = HttpContext.Current.Response;
 				switch (kind)
 				{
-					case "bound": cal.ExportBoundItemsToICalendar("week"); break;
+					case "bound": case "th-TH": cal.ExportBoundItemsToICalendar("week"); break;
 					case "cell": cal.ExportCellItemsToICalendar(Mar4, "week"); break;
 					case "current": cal.ExportCurrentItemsToICalendar(new DateTime(2026, 3, 2), new DateTime(2026, 3, 3), "week"); break;
 					default: cal.ExportToICalendar(cal.Items[0], "week"); break;

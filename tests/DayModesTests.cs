@@ -115,6 +115,13 @@ namespace Tests
         }
 
         [Fact]
+        public void TimelinePro_WithNothingInViewRendersTheEmptyView()
+        {
+            var html = Run(CalendarMode.TimelinePro, new DateTime(2026, 3, 4), Table());
+            Assert.Contains("new qws_TimelineProView(['cal'", html);
+        }
+
+        [Fact]
         public void Items_SpanAcrossWeeksAndMonths_NonspanPerDay_AllDayOnTop()
         {
             var data = Table(

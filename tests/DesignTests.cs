@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.IO;
 using System.Drawing.Design;
 using System.Linq;
 using System.Resources;
@@ -47,6 +48,21 @@ namespace Tests
             });
             Assert.Contains(new ResourceManager("Rennoria.Web.UI.WebControls", typeof(EventCalendar).Assembly).GetString("INFO_PopupNavCalendarDesignMode"), html);
             Assert.DoesNotContain("id=\"nav_DIV\"", html);
+        }
+
+        /// <summary>A designer host renders the control with no HttpContext and no page.</summary>
+        [Theory]
+        [InlineData(CalendarMode.Month)]
+        [InlineData(CalendarMode.WorkWeek)]
+        public void Calendar_RendersAtDesignTimeWithoutAnHttpContext(CalendarMode mode)
+        {
+            var cal = Calendars.New();
+            cal.Mode = mode;
+            cal.Site = new DesignSite { Component = cal, Name = "cal" };
+            var writer = new StringWriter();
+            cal.RenderControl(new System.Web.UI.HtmlTextWriter(writer));
+            Assert.Contains("class=\"qwsec_Title\"", writer.ToString());
+            Assert.DoesNotContain("QWSECLIC", writer.ToString());
         }
 
         /// <summary>

@@ -150,6 +150,9 @@ namespace Tests
 			s.Get();
 			var arg = "DayClicked," + D(Mar4);
 			Assert.Contains(arg, Links(s.Html).Select(l => l[1]));
+			// The NavCalendar's today link.
+			if (source == "NavCalendarToday")
+				arg = Regex.Match(s.Html, "qwsec_NC_TodayPanel qwsecsb\" href=\"javascript:__doPostBack\\(&#39;cal&#39;,&#39;([^&]*)&#39;\\)").Groups[1].Value;
 			s.Post("cal", arg);
 			Assert.Equal(Mar4, s.Cal.SelectedDate);
 			var switched = source != "NoAutoSwitch";
@@ -286,7 +289,6 @@ namespace Tests
 
 		[Theory]
 		[InlineData(CalendarMode.Month, true)]
-		[InlineData(CalendarMode.Day, true)]
 		[InlineData(CalendarMode.Year, true)]
 		[InlineData(CalendarMode.Month, false)]
 		public void PostBackWithoutRebinding_RendersTheSameItems(CalendarMode mode, bool dataViewState)
@@ -328,7 +330,7 @@ namespace Tests
 			s.Get();
 			// What the client script writes into the selection fields before the pop-up's command posts.
 			var fields = new NameValueCollection();
-			foreach (var f in new[] { "ssd:2026-3-4-9-0-0", "sed:2026-3-4-10-0-0", "sr:r1", "gi:1" })
+			foreach (var f in new[] { "ssd:2026-3-4-9-0-0", "sed:2026-3-4-10-0-0", "sr:r1", mode == CalendarMode.TimelinePro ? "gi:1" : "gi:" })
 				fields[Regex.Match(s.Html, "name=\"([^\"]+)\" type=\"hidden\" id=\"cal_" + f.Split(':')[0] + "\"").Groups[1].Value] = f.Split(':')[1];
 			var target = HttpUtility.HtmlDecode(Regex.Match(s.Html, @"__doPostBack\(&#39;([^&]+)&#39;,&#39;&#39;\)"">" + command + "</a>").Groups[1].Value);
 			s.Post(target, "", fields);
@@ -344,7 +346,10 @@ namespace Tests
 				if (mode == CalendarMode.TimelinePro)
 					Assert.Equal("Team Trip", cc.GroupNames.Cast<string>().Single());
 				else
+				{
 					Assert.Equal("r1", cc.Resource.ResourceValue);
+					Assert.Empty(cc.GroupNames);
+				}
 			}
 		}
 

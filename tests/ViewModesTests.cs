@@ -81,6 +81,23 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void OutlookWeek_HandsItsOwnCellHeightAndMaxDisplayItemsToTheViewScript()
+        {
+            var html = Run(p =>
+            {
+                var cal = Calendar(p, CalendarMode.OutlookWeek);
+                var t = (DataTable)cal.ItemData.DataSource;
+                t.Rows.Add("Lunch", new DateTime(2026, 3, 4, 12, 0, 0), new DateTime(2026, 3, 4, 13, 0, 0));
+                t.Rows.Add("Gym", new DateTime(2026, 3, 4, 18, 0, 0), new DateTime(2026, 3, 4, 19, 0, 0));
+                cal.OutlookWeek.CellHeight = 150;
+                cal.OutlookWeek.MaxDisplayItems = 1;
+                p.Load += (s, e) => cal.DataBind();
+            });
+            // Global data: item height, cell height, OutlookWeek, last month span, last column, max items.
+            Assert.Matches(",'150','true','\\d+','\\d+','1',", html);
+        }
+
         [Theory]
         [InlineData(CalendarMode.FullYear, "<a class=\"qwsec_NC_SelectedItem qwsecsb\">2026</a>")]
         [InlineData(CalendarMode.Month, "<a title=\"1 event(s)\" class=\"qwsec_NC_SelectedItem qwsecsb\">Mar(1)</a>")]

@@ -279,13 +279,13 @@ namespace Rennoria.Web.UI.WebControls
             writer.AddAttribute(HtmlTextWriterAttribute.Id, clientId + "_nl");
             writer.AddStyleAttribute("display", "none");
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
-            Util.Render.RenderImage(writer, ParentEventCalendar.Page.ClientScript.GetWebResourceUrl(ParentEventCalendar.GetType(), "R.A.scrl_left.gif"), string.Empty, false);
+            Util.Render.RenderImage(writer, ParentEventCalendar.Page == null ? string.Empty : ParentEventCalendar.Page.ClientScript.GetWebResourceUrl(ParentEventCalendar.GetType(), "R.A.scrl_left.gif"), string.Empty, false);
             writer.RenderEndTag();
 
             writer.AddAttribute(HtmlTextWriterAttribute.Id, clientId + "_nr");
             writer.AddStyleAttribute("display", "none");
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
-            Util.Render.RenderImage(writer, ParentEventCalendar.Page.ClientScript.GetWebResourceUrl(ParentEventCalendar.GetType(), "R.A.scrl_right.gif"), string.Empty, false);
+            Util.Render.RenderImage(writer, ParentEventCalendar.Page == null ? string.Empty : ParentEventCalendar.Page.ClientScript.GetWebResourceUrl(ParentEventCalendar.GetType(), "R.A.scrl_right.gif"), string.Empty, false);
             writer.RenderEndTag();
             writer.RenderEndTag();
             writer.RenderEndTag();

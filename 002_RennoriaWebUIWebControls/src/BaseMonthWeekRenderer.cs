@@ -2399,7 +2399,7 @@ namespace Rennoria.Web.UI.WebControls
       string key = "qwsec_" + this.ParentEventCalendar.ID + "_monthweekViewObject";
       // The startup script is registered only once for each calendar ID. Further calls for the
       // same control do nothing.
-      if(!this.ParentEventCalendar.Page.IsStartupScriptRegistered(key))
+      if(this.ParentEventCalendar.Page != null && !this.ParentEventCalendar.Page.IsStartupScriptRegistered(key))
       {
         this.ParentEventCalendar.Page.RegisterStartupScript(key, builder.ToString());
       }
@@ -2523,13 +2523,13 @@ namespace Rennoria.Web.UI.WebControls
       //margin bottom of 4 pixel.
       itemHeightShow += 4;
       builder.Append(",'" + itemHeightShow.ToString() + "'");
-      builder.Append(",'" + this.MonthWeek.CellHeight.ToString() + "'");
+      builder.Append(",'" + (this.Mode == CalendarMode.OutlookWeek ? this.OutlookWeek.CellHeight : this.MonthWeek.CellHeight).ToString() + "'");
       builder.Append(",'" + (this.Mode == CalendarMode.OutlookWeek).ToString().ToLower() + "'");
       builder.Append(",'" + this.LastMonthCellSpan.ToString() + "'");
       // This is the index of the last column that holds data. For example, 7 columns with a
       // trailing span of 2 gives 4.
       builder.Append(",'" + (RenderColumns - this.NextMonthCellSpan - 1).ToString() + "'");
-      builder.Append(",'" + MonthWeek.MaxDisplayItems.ToString() + "'");
+      builder.Append(",'" + (this.Mode == CalendarMode.OutlookWeek ? OutlookWeek.MaxDisplayItems : MonthWeek.MaxDisplayItems).ToString() + "'");
       // Single quotes are swapped for double quotes, so the text cannot end the single-quoted
       // literal it is written into.
       builder.Append(",'" + ParentEventCalendar.MoreText.Replace("'", "\"") + "'");

@@ -393,7 +393,7 @@ using System;
 			string tag = "qwsec_" + ParentEventCalendar.ID + "_dayViewObject";
 			// The tag is per calendar ID, so a second call in the same request is ignored and the
 			// first data wins.
-			if(!ParentEventCalendar.Page.IsStartupScriptRegistered(tag))
+			if(ParentEventCalendar.Page != null && !ParentEventCalendar.Page.IsStartupScriptRegistered(tag))
 			{
 				ParentEventCalendar.Page.RegisterStartupScript(tag, sb.ToString());
 			}			

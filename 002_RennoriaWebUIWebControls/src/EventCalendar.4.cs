@@ -977,7 +977,7 @@ namespace Rennoria.Web.UI.WebControls
 			ECHtmlTextWriter writer1 = new ECHtmlTextWriter(writer);
 			// A background refresh request is answered with plain text only, and the response is
 			// ended, so none of the normal page output follows.
-			if (this.Context.Request.Params["qwsCallback"] != null)
+			if (!Util.IsDesignMode(this) && this.Context.Request.Params["qwsCallback"] != null)
 			{
 				StringBuilder result = new StringBuilder();
 				StringWriter writer2 = new StringWriter(result);
@@ -1006,6 +1006,8 @@ namespace Rennoria.Web.UI.WebControls
 					writer1.WriteAttribute("VER", Util.Version);
 					writer1.Write("/>");
 				}
+				// A designer renders the control without the page's life cycle.
+				EnsureChildControls();
 				base.Render(writer1);
 			}
 		}

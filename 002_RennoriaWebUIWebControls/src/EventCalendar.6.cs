@@ -47,8 +47,8 @@ namespace Rennoria.Web.UI.WebControls
 			
 			try
 			{
-				startDate = Convert.ToDateTime(startDateStr, this.DateTimeFormat);
-				endDate = Convert.ToDateTime(endDateStr, this.DateTimeFormat);
+				startDate = Convert.ToDateTime(startDateStr);
+				endDate = Convert.ToDateTime(endDateStr);
 			}
 			catch
 			{
@@ -486,7 +486,7 @@ namespace Rennoria.Web.UI.WebControls
 			// skipped here.
 			DateTime holidayDate = Convert.ToDateTime(date);
 			
-			HolidayItem item = new HolidayItem(name, description, holidayDate, Convert.ToBoolean(repeat));
+			HolidayItem item = new HolidayItem(name, description, holidayDate, false);
 			
 			if(cssClass.Length > 0)
 				item.CssClass = cssClass;
@@ -494,8 +494,7 @@ namespace Rennoria.Web.UI.WebControls
 				item.RepeatDayOfMonth = Convert.ToInt32(repeatDayOfMonth);
 			if(repeatEndDate.Length > 0)
 				item.RepeatEndDate = Convert.ToDateTime(repeatEndDate);
-			// Repeat is set again with a fallback to false, but the constructor has already
-			// converted the same value.
+			// Repeat is set from its field, with a fallback to false.
 			if(repeat.Length > 0)
 			{
 				try

@@ -190,10 +190,8 @@ namespace Rennoria.Web.UI.WebControls
 
 		private string[] SelectedGroupIndexes
 		{
-			// An empty hidden field still gives an array with one element, the empty string, so
-			// callers get at least one entry and cannot tell "no selection" from "one empty index"
-			// by the count alone.
-			get { return _SelectedGroupIndexes.Value.Split(new char[] {'_'}); }
+			// An empty hidden field gives no index.
+			get { return _SelectedGroupIndexes.Value.Split(new char[] {'_'}, StringSplitOptions.RemoveEmptyEntries); }
 		}
 
 		/// <summary>
@@ -625,9 +623,9 @@ namespace Rennoria.Web.UI.WebControls
 		{
 			get
 			{
-				// The resource URL is looked up once and kept. It needs Page to be set, so it
-				// cannot be read before the control is on a page.
-				if (spacerPath.Length == 0)
+				// The resource URL is looked up once and kept. It needs Page to be set, so it stays
+				// empty before the control is on a page, as in a designer's view.
+				if (spacerPath.Length == 0 && this.Page != null)
 				{
 					spacerPath = this.Page.ClientScript.GetWebResourceUrl(this.GetType(), "R.A.spacer.gif");
 				}

@@ -212,7 +212,7 @@ namespace Rennoria.Web.UI.WebControls
 			clientScript.Append(");");
 			clientScript.Append("\r\n</script>");
 			string key = "qwsec_" + ParentEventCalendar.ID + "_gridDayViewObject";
-			if (!ParentEventCalendar.Page.IsStartupScriptRegistered(key)) {
+			if(ParentEventCalendar.Page != null && !ParentEventCalendar.Page.IsStartupScriptRegistered(key)) {
 				ParentEventCalendar.Page.RegisterStartupScript(key, clientScript.ToString());
 			}
 		}

@@ -28,7 +28,7 @@ namespace Rennoria.Web.UI.WebControls
 
 		/// <summary>
 		/// Taken once from the first item's GroupBys count and cached; every item is expected to
-		/// have the same depth. Stays -1 while there are no items.
+		/// have the same depth. Without items there are no group levels.
 		/// </summary>
 		private int GroupLevels{
 			get{
@@ -36,7 +36,7 @@ namespace Rennoria.Web.UI.WebControls
 					int levels=((CalendarItem)ParentEventCalendar.InnerItems[0]).GroupBys.Count;
 					_GroupLevels=levels;
 				}
-				return _GroupLevels;
+				return Math.Max(_GroupLevels, 0);
 			}
 		}
 
@@ -866,7 +866,7 @@ namespace Rennoria.Web.UI.WebControls
 			// The key includes the control ID, so each calendar registers its view object once per
 			// page.
 			string key="qwsec_" + ParentEventCalendar.ID + "_timelineproViewObject";
-			if(!ParentEventCalendar.Page.IsStartupScriptRegistered(key))
+			if(ParentEventCalendar.Page != null && !ParentEventCalendar.Page.IsStartupScriptRegistered(key))
 			{
 
 				ParentEventCalendar.Page.RegisterStartupScript(key,strBuilder.ToString());

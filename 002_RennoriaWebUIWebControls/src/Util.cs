@@ -2547,6 +2547,8 @@ namespace Rennoria.Web.UI.WebControls
 			}
 			internal static void WriteVEvent(System.IO.StringWriter sw, CalendarItem item, DateTimeFormatInfo dtformat, bool localtime, bool timezoneref)
 			{
+				// iCalendar dates are Gregorian, whatever the calendar's culture.
+				dtformat = DateTimeFormatInfo.InvariantInfo;
 				string rs = "";
 				string fstring = "yyyyMMddTHHmmss";
 				string start = "DTSTART";//:19970714T133000
