@@ -235,13 +235,6 @@ var qws_TimelineProViewGlobals = {
 		if (!header) return;
 		header.qwsCollapsed = !header.qwsCollapsed;
 		this.refresh(calId);
-	},
-	toggleAllGroup: function (calId) {
-		var rows = this.groupRows(calId), collapse = false;
-		for (var i = 0; i < rows.length; i++)
-			if (!/_cells$/.test(rows[i].id) && !rows[i].qwsCollapsed) collapse = true;
-		for (var i = 0; i < rows.length; i++) rows[i].qwsCollapsed = collapse;
-		this.refresh(calId);
 	}
 };
 
