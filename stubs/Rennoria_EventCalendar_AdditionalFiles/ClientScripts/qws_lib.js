@@ -3,12 +3,14 @@
  * script error stops the page:
  *   - the view constructors qws_MonthWeekView, qws_DayView, qws_GridDayView and
  *     qws_TimelineProView, which place the item blocks that the server rendered into their cells
- *     (the Day, WorkWeek and ResourceDay view is rendered hidden and is made visible here);
+ *     (the Day, WorkWeek and ResourceDay view is rendered hidden and is made visible here), and
+ *     where the view's global data says so (ShowEventBob), show an item's pop-up while the
+ *     pointer is on its block;
  *   - qws_TimelineProViewGlobals.toggleGroup and qwsJSEC.qwsCAG, which show or hide the rows of
  *     TimelinePro groups;
  *   - qwsCommon.qwsTED and qwsJSEC.qwsANC, which open and close the NavCalendar pop-up of the
  *     Toolbar under its button.
- * Drag and drop, callbacks and pop-up bubbles are not rebuilt.
+ * Drag and drop, callbacks and the cell pop-up are not rebuilt.
  * The data arrays are the ones the renderers write (see RegisterEvent in
  * BaseEventCalendarRenderer.cs): an item is [id, resource, display start, display end, start,
  * end, bob id, row or column, empty cells before it, cells spanned, drag and drop].
@@ -29,6 +31,25 @@ function qws_date(s) {
 	var p = s.split("-");
 	while (p.length < 6) p.push("0");
 	return new Date(+p[0], +p[1] - 1, +p[2], +p[3], +p[4], +p[5]);
+}
+
+/* Shows the hidden pop-up el under the element by: moved by the distance between the two boxes,
+ * whatever box it is placed in. */
+function qws_popUp(el, by) {
+	var a = by.getBoundingClientRect(), b = el.getBoundingClientRect();
+	el.style.left = (el.offsetLeft + a.left - b.left) + "px";
+	el.style.top = (el.offsetTop + a.bottom - b.top) + "px";
+	el.style.zIndex = 1000;
+	el.style.visibility = "visible";
+}
+
+/* Where the view shows item pop-ups (flag "true"), pointing at an item's block shows its pop-up
+ * (the bob id in the item's data) by the block; leaving the block hides it. */
+function qws_itemBob(item, flag) {
+	var el = qws_el(item[0]), bob = qws_el(item[6]);
+	if (flag != "true" || !el || !bob) return;
+	el.onmouseenter = function () { qws_popUp(bob, el); };
+	el.onmouseleave = function () { bob.style.visibility = "hidden"; };
 }
 
 /* Puts an item block over the cells from first to last, at the given top and height. */
@@ -63,6 +84,7 @@ function qws_MonthWeekView(data) {
 		qws_minHeight(cells, Math.max(cellHeight, (shown + (shown < lanes ? 1 : 0)) * itemHeight + 4));
 		for (var i = 0; i < items.length; i++) {
 			var it = items[i], first = +it[8], lane = +it[7];
+			qws_itemBob(it, g[4]);
 			// OutlookWeek columns are RowCount days apart; the offset is counted in days.
 			if (outlook) first = Math.floor(first / rowCount);
 			var last = Math.min(first + +it[9] - 1, cols - 1), cell = cells[first];
@@ -119,6 +141,7 @@ function qws_DayView(data) {
 		var o = qws_offset(colCell, sdiv), width = o.width / lanes;
 		for (var i = 0; i < col[3].length; i++) {
 			var it = col[3][i];
+			qws_itemBob(it, g[11]);
 			var s = Math.max(Math.floor((qws_date(it[2]).getTime() - dayStart) / 60000 / interval), 0);
 			var e = Math.min(Math.ceil((qws_date(it[3]).getTime() - dayStart) / 60000 / interval), slots);
 			var first = qws_el(col[4] + "slot" + s), last = qws_el(col[4] + "slot" + Math.max(e - 1, s));
@@ -138,6 +161,7 @@ function qws_DayView(data) {
 	var days = resources.length > 1 ? columns.length / resources.length : columns.length;
 	for (var i = 0; i < topItems.length; i++) {
 		var it = topItems[i], r = Math.max(resources.indexOf(it[1]), 0);
+		qws_itemBob(it, g[11]);
 		// An item that began before the first day counts from the first day.
 		var first = r * days + Math.max(+it[8], 0), last = Math.min(r * days + +it[8] + +it[9] - 1, r * days + days - 1);
 		if (!tops[first] || !tops[last]) continue;
@@ -159,6 +183,7 @@ function qws_GridDayView(data) {
 		qws_minHeight(cells, Math.max(cellHeight, lanes * itemHeight + 4));
 		for (var i = 0; i < items.length; i++) {
 			var it = items[i], first = +it[8] - skip - r * cols;
+			qws_itemBob(it, g[11]);
 			var last = Math.min(first + +it[9] - 1, cols - 1);
 			first = Math.max(first, 0);
 			if (!cells[first]) continue;
@@ -169,8 +194,10 @@ function qws_GridDayView(data) {
 	if (!top || !tdiv) return;
 	top.style.display = "";
 	qws_minHeight([top], +g[1] * itemHeight + 4);
-	for (var i = 0; i < topItems.length; i++)
+	for (var i = 0; i < topItems.length; i++) {
+		qws_itemBob(topItems[i], g[11]);
 		qws_place(topItems[i], tdiv, top, top, qws_offset(top, tdiv).top + 2 + +topItems[i][7] * itemHeight, itemHeight - 4);
+	}
 }
 
 /* TimelinePro: a row of DisplayCells cells per group, the group's items in lanes over it. */
@@ -185,6 +212,7 @@ function qws_TimelineProView(data) {
 		qws_minHeight(cells, lanes * itemHeight + 4);
 		for (var j = 0; j < items.length; j++) {
 			var it = items[j], first = Math.max(+it[8], 0), last = Math.min(+it[8] + +it[9] - 1, cols - 1);
+			qws_itemBob(it, data[7]);
 			if (!cells[first] || !cells[last]) continue;
 			qws_place(it, div, cells[first], cells[last], 2 + +it[7] * itemHeight, itemHeight - 4);
 		}
@@ -253,10 +281,7 @@ var qwsJSEC = {
 	/* Puts the pop-up with id divId under the element cellId. */
 	qwsANC: function (cellId, divId) {
 		var cell = qws_el(cellId), div = qws_el(divId);
-		if (!cell || !div) return;
-		var parent = div.offsetParent || document.body, o = qws_offset(cell, parent);
-		div.style.left = o.left + "px";
-		div.style.top = (o.top + o.height) + "px";
+		if (cell && div) qws_popUp(div, cell);
 	}
 };
 
