@@ -4,13 +4,13 @@
  *   - the view constructors qws_MonthWeekView, qws_DayView, qws_GridDayView and
  *     qws_TimelineProView, which place the item blocks that the server rendered into their cells
  *     (the Day, WorkWeek and ResourceDay view is rendered hidden and is made visible here), and
- *     where the view's global data says so (ShowEventBob), show an item's pop-up while the
- *     pointer is on its block;
+ *     where the view's global data says so (ShowEventBob, ShowCellBob), show an item's pop-up
+ *     while the pointer is on its block, and the cell pop-up by a clicked day cell or time cell;
  *   - qws_TimelineProViewGlobals.toggleGroup and qwsJSEC.qwsCAG, which show or hide the rows of
  *     TimelinePro groups;
  *   - qwsCommon.qwsTED and qwsJSEC.qwsANC, which open and close the NavCalendar pop-up of the
  *     Toolbar under its button.
- * Drag and drop, callbacks and the cell pop-up are not rebuilt.
+ * Drag and drop and callbacks are not rebuilt.
  * The data arrays are the ones the renderers write (see RegisterEvent in
  * BaseEventCalendarRenderer.cs): an item is [id, resource, display start, display end, start,
  * end, bob id, row or column, empty cells before it, cells spanned, drag and drop].
@@ -33,6 +33,13 @@ function qws_date(s) {
 	return new Date(+p[0], +p[1] - 1, +p[2], +p[3], +p[4], +p[5]);
 }
 
+/* The date n units later; the unit is the name of a Date field ("Date", "Minutes", ...). */
+function qws_add(d, unit, n) {
+	var e = new Date(d.getTime());
+	e["set" + unit](e["get" + unit]() + n);
+	return e;
+}
+
 /* Shows the hidden pop-up el under the element by: moved by the distance between the two boxes,
  * whatever box it is placed in. */
 function qws_popUp(el, by) {
@@ -50,6 +57,31 @@ function qws_itemBob(item, flag) {
 	if (flag != "true" || !el || !bob) return;
 	el.onmouseenter = function () { qws_popUp(bob, el); };
 	el.onmouseleave = function () { bob.style.visibility = "hidden"; };
+}
+
+/* Where the view shows the cell pop-up (flag "true"), clicking the cell shows the pop-up by it
+ * and fills the fields that the server reads when the pop-up's button posts back: the cell's
+ * start and end (n units later less a second, as the server ends a day at 23:59:59) in the
+ * "-"-separated form of Util.DateTimeUtil.GetClientDate, the resource and the TimelinePro
+ * group indexes. The server renders the pop-up with its ids and names renamed (qwsecid,
+ * qwsecn); they are given back, so that its button posts. */
+function qws_cellBob(id, flag, cell, start, unit, n, resource, groups) {
+	var bob = qws_el(id + "_cbc");
+	if (flag != "true" || !cell || !bob) return;
+	cell.addEventListener("click", function () {
+		var end = qws_add(qws_add(start, unit, n), "Seconds", -1);
+		var fields = { _ssd: start, _sed: end, _sr: resource, _gi: groups };
+		for (var f in fields) {
+			var d = fields[f];
+			qws_el(id + f).value = d.getTime ? [d.getFullYear(), d.getMonth() + 1, d.getDate(), d.getHours(), d.getMinutes(), d.getSeconds()].join("-") : d;
+		}
+		var els = bob.getElementsByTagName("*");
+		for (var i = 0; i < els.length; i++) {
+			if (els[i].hasAttribute("qwsecid")) els[i].id = els[i].getAttribute("qwsecid");
+			if (els[i].hasAttribute("qwsecn")) els[i].name = els[i].getAttribute("qwsecn");
+		}
+		qws_popUp(bob, cell);
+	});
 }
 
 /* Puts an item block over the cells from first to last, at the given top and height. */
@@ -79,7 +111,10 @@ function qws_MonthWeekView(data) {
 	for (var r = 0; r < rows.length; r++) {
 		var rdiv = qws_el(id + "_mw_rdiv" + r), lanes = +rows[r][1], items = rows[r][2], cells = [];
 		if (!rdiv) continue;
-		for (var c = 0; c < cols; c++) cells.push(qws_el(id + "_mw_row" + r + "col" + c));
+		for (var c = 0; c < cols; c++) {
+			cells.push(qws_el(id + "_mw_row" + r + "col" + c));
+			qws_cellBob(id, g[3], cells[c], qws_date(rows[r][0][c]), "Date", 1, "", "");
+		}
 		var shown = max > 0 ? Math.min(lanes, max) : lanes;
 		qws_minHeight(cells, Math.max(cellHeight, (shown + (shown < lanes ? 1 : 0)) * itemHeight + 4));
 		for (var i = 0; i < items.length; i++) {
@@ -137,6 +172,8 @@ function qws_DayView(data) {
 		tops.push(top);
 		var dayStart = qws_date(col[0]).getTime() + startHour * 3600000, lanes = Math.max(+col[2], 1);
 		var colCell = qws_el(col[4]);
+		for (var k = 0; k < slots; k++)
+			qws_cellBob(id, g[10], qws_el(col[4] + "slot" + k), qws_add(new Date(dayStart), "Minutes", k * interval), "Minutes", interval, col[1], "");
 		if (!sdiv || !colCell) continue;
 		var o = qws_offset(colCell, sdiv), width = o.width / lanes;
 		for (var i = 0; i < col[3].length; i++) {
@@ -179,7 +216,10 @@ function qws_GridDayView(data) {
 	for (var r = 0; r < rows.length; r++) {
 		var rdiv = qws_el(id + "_gd_rdiv" + r), lanes = +rows[r][0], items = rows[r][1], cells = [];
 		if (!rdiv) continue;
-		for (var c = 0; c < cols; c++) cells.push(qws_el(id + "_gd_row" + r + "col" + c));
+		for (var c = 0; c < cols; c++) {
+			cells.push(qws_el(id + "_gd_row" + r + "col" + c));
+			qws_cellBob(id, g[10], cells[c], qws_add(qws_date(g[3]), "Minutes", startHour * 60 + (r * cols + c) * interval), "Minutes", interval, "", "");
+		}
 		qws_minHeight(cells, Math.max(cellHeight, lanes * itemHeight + 4));
 		for (var i = 0; i < items.length; i++) {
 			var it = items[i], first = +it[8] - skip - r * cols;
@@ -203,12 +243,18 @@ function qws_GridDayView(data) {
 /* TimelinePro: a row of DisplayCells cells per group, the group's items in lanes over it. */
 function qws_TimelineProView(data) {
 	var id = data[0], groups = data[3][0], cols = +data[4], itemHeight = +data[10];
+	// A cell lasts TimeInterval units of the Timescale (NotSet, Second ... Year).
+	var scale = +data[13], unit = ["Seconds", "Seconds", "Minutes", "Hours", "Date", "Date", "Date", "Month", "FullYear"][scale];
+	var n = +data[12] * (scale == 6 ? 7 : 1);
 	this.id = id;
 	for (var i = 0; i < groups.length; i++) {
 		var trId = groups[i][0], lanes = +groups[i][1], items = groups[i][2], cells = [];
 		var div = qws_el(trId + "_div");
 		if (!div) continue;
-		for (var c = 0; c < cols; c++) cells.push(qws_el(trId + "_c" + c));
+		for (var c = 0; c < cols; c++) {
+			cells.push(qws_el(trId + "_c" + c));
+			qws_cellBob(id, data[6], cells[c], qws_date(data[14][c]), unit, n, "", trId.substring(id.length + 1));
+		}
 		qws_minHeight(cells, lanes * itemHeight + 4);
 		for (var j = 0; j < items.length; j++) {
 			var it = items[j], first = Math.max(+it[8], 0), last = Math.min(+it[8] + +it[9] - 1, cols - 1);
