@@ -51,6 +51,8 @@ namespace Tests
 					var cal = Calendars.New();
 					cal.Mode = mode;
 					cal.VisibleDate = Mar4;
+					// The item's clock and timebar (EventbarTests) would stand before its title.
+					cal.Eventbar.ShowClock = cal.Eventbar.ShowTimebar = false;
 					setup(cal);
 					p.Form1.Controls.Add(cal);
 					p.Load += (s, e) => { cal.DataBind(); act?.Invoke(cal); };

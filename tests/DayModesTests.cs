@@ -41,6 +41,8 @@ namespace Tests
                     var cal = Calendars.New();
                     cal.Mode = mode;
                     cal.VisibleDate = visible;
+                    // The item's clock and timebar (EventbarTests) would stand before its title.
+                    cal.Eventbar.ShowClock = cal.Eventbar.ShowTimebar = false;
                     cal.ItemData.DataSource = data;
                     cal.ItemData.NameField = "Name";
                     cal.ItemData.StartDateField = "Start";

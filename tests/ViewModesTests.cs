@@ -23,6 +23,8 @@ namespace Tests
             var cal = Calendars.New();
             cal.Mode = mode;
             cal.VisibleDate = new DateTime(2026, 3, 4);
+            // The item's clock and timebar (EventbarTests) would stand before its title.
+            cal.Eventbar.ShowClock = cal.Eventbar.ShowTimebar = false;
             cal.TodaysDate = new DateTime(2026, 3, 5);
             cal.ItemData.DataSource = t;
             cal.ItemData.NameField = "Name";

@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -903,12 +905,21 @@ namespace Rennoria.Web.UI.WebControls
 		/// Draws the item with the id EventIdPrefix + InnerIndex that RegisterEvent gives the client.
 		/// Renderers that set a RenderStyle put the item in a table row, so it is a cell with its
 		/// Colspan and Rowspan. Otherwise it is a block, which sits in the span the client script
-		/// lays out, or in a Year month cell.
+		/// lays out, or in a Year month cell. Inside, the parts the Eventbar settings name: the
+		/// timebar, the line with the clock, the recurrence picture, the start and end and the
+		/// content, then the progress bar.
 		/// </summary>
 		protected override void RenderNormal(HtmlTextWriter writer)
 		{
 			EventCalendar calendar = ParentEventCalendar;
 			bool isCell = (RenderStyle != CalendarItemRenderStyle.Empty);
+			// The bars the renderers stack in rows (the top area of the day views, every item of
+			// the other views) follow the ForTopItems settings, the timed items of the day views
+			// the others.
+			bool isTop = IsTopItem || (calendar.Mode != CalendarMode.Day && calendar.Mode != CalendarMode.WorkWeek
+				&& calendar.Mode != CalendarMode.ResourceDay && calendar.Mode != CalendarMode.GridDay);
+			bool showTimebar = isTop ? calendar.Eventbar.ShowTimebarForTopItems : calendar.Eventbar.ShowTimebar;
+			bool showProgressbar = isTop ? calendar.Eventbar.ShowProgressbarForTopItems : calendar.Eventbar.ShowProgressbar;
 
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, calendar.EventIdPrefix + InnerIndex.ToString());
 			if (isCell)
@@ -949,27 +960,166 @@ namespace Rennoria.Web.UI.WebControls
 					break;
 			}
 
+			if (!calendar.Eventbar.MultiLine)
+				writer.AddStyleAttribute(HtmlTextWriterStyle.WhiteSpace, "nowrap");
+
 			if (!isCell && !IsInline)
 			{
-				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, calendar.Eventbar.Height.ToString() + "px");
+				// As high as the renderers reserve: the bar, and its timebar and progress bar.
+				int height = calendar.Eventbar.Height + (showTimebar ? calendar.Eventbar.TimebarSize : 0) + (showProgressbar ? calendar.Eventbar.ProgressbarSize : 0);
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, height.ToString() + "px");
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Overflow, "hidden");
 			}
 
 			writer.RenderBeginTag(isCell ? HtmlTextWriterTag.Td : HtmlTextWriterTag.Div);
 
+			// Without ShowBackColorForBarOnly the item's back color is also the back color of its
+			// timebar and progress bar.
+			Color barBackColor = calendar.Eventbar.ShowBackColorForBarOnly ? Color.Empty : BackColor;
+
+			if (showTimebar)
+				RenderTimebar(writer, calendar, barBackColor, isTop);
+
 			// The indicators are already HTML-encoded.
 			if (SpanFrom)
 				writer.Write(calendar.Eventbar.SpanFromIndicator);
+
+			// The clock shows the start rounded to 5 minutes; an item starting at midnight has none.
+			string clockUrl = calendar.Eventbar.ShowClock ? Util.Path.GetClockFile(StartDate, calendar) : String.Empty;
+			if (clockUrl.Length > 0)
+				Util.Render.RenderImage(writer, clockUrl, String.Empty, false);
+
+			if (Repeat && calendar.Eventbar.ShowRecurrencePicture)
+				Util.Render.RenderImage(writer, calendar.Page.ClientScript.GetWebResourceUrl(calendar.GetType(), "R.A.recurrence.gif"), String.Empty, false);
+
+			if (calendar.Eventbar.ShowStartEndDate)
+				writer.WriteEncodedText(FormatDate(calendar, StartDate) + " - " + FormatDate(calendar, EndDate) + " ");
 
 			RenderItemContent(writer);
 
 			if (SpanTo)
 				writer.Write(calendar.Eventbar.SpanToIndicator);
 
+			if (showProgressbar)
+			{
+				RenderBarBegin(writer, calendar.EventProgressbarIdPrefix, calendar.Eventbar.ProgressbarSize);
+				RenderBarCell(writer, Progress, calendar.Eventbar.ProgressbarColor, calendar.Eventbar.ProgressbarImageUrl, null);
+				RenderBarCell(writer, 100 - Progress, barBackColor.IsEmpty ? calendar.Eventbar.ProgressbarBackColor : barBackColor, String.Empty, null);
+				if (calendar.Eventbar.ShowProgressLabel)
+				{
+					writer.RenderBeginTag(HtmlTextWriterTag.Td);
+					writer.Write(Progress.ToString() + "%");
+					writer.RenderEndTag();
+				}
+				writer.RenderEndTag();
+				writer.RenderEndTag();
+			}
+
 			if (!MinimalWidth.IsEmpty)
 				Util.Render.RenderSpacer(writer, calendar, "1", ((int)MinimalWidth.Value).ToString());
 
 			writer.RenderEndTag();
+		}
+
+		/// <summary>
+		/// The timebar stands for the time of the cells the item is shown in: the part the item
+		/// covers is in its timebar color (or image), the rest in the timebar back color. Its tool
+		/// tip is the duration.
+		/// </summary>
+		private void RenderTimebar(HtmlTextWriter writer, EventCalendar calendar, Color barBackColor, bool isTop)
+		{
+			// The timed items of the day views but GridDay are not snapped to their cells: the
+			// client script stretches them over whole cells of Day.TimeInterval, so the timebar
+			// spans those.
+			CalendarItem cells = this;
+			if (!isTop && calendar.Mode != CalendarMode.GridDay)
+			{
+				cells = (CalendarItem)Clone();
+				Util.ItemData.SnapItemToDayCell(ref cells, Util.DateTimeUtil.GetDayStartTime(StartDate, calendar.Day.StartHour),
+					Util.DateTimeUtil.GetDayEndTime(StartDate, calendar.Day.EndHour, calendar.Calendar), calendar.Day.TimeInterval, calendar.Calendar);
+			}
+
+			double cellSeconds = cells.DisplayEndDate.Subtract(cells.DisplayStartDate).TotalSeconds;
+			DateTime start = (StartDate > cells.DisplayStartDate ? StartDate : cells.DisplayStartDate);
+			DateTime end = (EndDate < cells.DisplayEndDate ? EndDate : cells.DisplayEndDate);
+			double before = start.Subtract(cells.DisplayStartDate).TotalSeconds * 100 / cellSeconds;
+			double covered = end.Subtract(start).TotalSeconds * 100 / cellSeconds;
+
+			Color backColor = TimebarBackColor;
+			if (backColor.IsEmpty)
+				backColor = barBackColor;
+			if (backColor.IsEmpty)
+				backColor = calendar.Eventbar.TimebarBackColor;
+
+			writer.AddAttribute(HtmlTextWriterAttribute.Title, GetDuration(calendar));
+			RenderBarBegin(writer, calendar.EventTimebarIdPrefix, calendar.Eventbar.TimebarSize);
+			RenderBarCell(writer, before, backColor, String.Empty, calendar.Eventbar.TimebarEmptyCellStyle);
+			RenderBarCell(writer, covered, (TimebarColor.IsEmpty ? calendar.Eventbar.TimebarColor : TimebarColor),
+				(TimebarImageUrl.Length > 0 ? TimebarImageUrl : calendar.Eventbar.TimebarImageUrl), calendar.Eventbar.TimebarCellStyle);
+			RenderBarCell(writer, 100 - before - covered, backColor, String.Empty, calendar.Eventbar.TimebarEmptyCellStyle);
+			writer.RenderEndTag();
+			writer.RenderEndTag();
+		}
+
+		/// <summary>
+		/// Opens the table row of a timebar or progress bar: as wide as the item, size pixels high.
+		/// </summary>
+		private void RenderBarBegin(HtmlTextWriter writer, string idPrefix, int size)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, idPrefix + InnerIndex.ToString());
+			writer.AddAttribute(HtmlTextWriterAttribute.Cellpadding, "0");
+			writer.AddAttribute(HtmlTextWriterAttribute.Cellspacing, "0");
+			writer.AddStyleAttribute(HtmlTextWriterStyle.Width, "100%");
+			writer.AddStyleAttribute(HtmlTextWriterStyle.Height, size.ToString() + "px");
+			writer.RenderBeginTag(HtmlTextWriterTag.Table);
+			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+		}
+
+		/// <summary>
+		/// A part of a bar, share per cent of its width; none when the share is not above 0. The
+		/// color comes before the cell style's own, and an image is drawn over it.
+		/// </summary>
+		private static void RenderBarCell(HtmlTextWriter writer, double share, Color color, string imageUrl, Style cellStyle)
+		{
+			if (share <= 0)
+				return;
+
+			Style style = new Style();
+			style.BackColor = color;
+			style.MergeWith(cellStyle);
+			style.AddAttributesToRender(writer);
+			if (imageUrl.Length > 0)
+				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, imageUrl);
+			writer.AddStyleAttribute(HtmlTextWriterStyle.Width, share.ToString("0.##", CultureInfo.InvariantCulture) + "%");
+			writer.RenderBeginTag(HtmlTextWriterTag.Td);
+			writer.RenderEndTag();
+		}
+
+		/// <summary>
+		/// A date as the timebar shows it, in Eventbar.TimebarDateFormat.
+		/// </summary>
+		private static string FormatDate(EventCalendar calendar, DateTime date)
+		{
+			return date.ToString(calendar.Eventbar.TimebarDateFormat, calendar.DateTimeFormat);
+		}
+
+		/// <summary>
+		/// Eventbar.DurationFormat filled in for the item: a [day], [hour] or [minute] section is
+		/// kept only when that part of the duration is not 0, [date] always; {D}, {H} and {M} are
+		/// those parts, {B} and {E} the start and end in TimebarDateFormat.
+		/// </summary>
+		private string GetDuration(EventCalendar calendar)
+		{
+			TimeSpan duration = EndDate.Subtract(StartDate);
+			string[] sections = { "day", "hour", "minute", "date" };
+			int[] values = { duration.Days, duration.Hours, duration.Minutes, 1 };
+			string text = calendar.Eventbar.DurationFormat;
+
+			for (int i = 0; i < sections.Length; i++)
+				text = Regex.Replace(text, @"\[" + sections[i] + @"\](.*?)\[/" + sections[i] + @"\]", (values[i] != 0 ? "$1" : String.Empty), RegexOptions.Singleline);
+
+			return text.Replace("{D}", duration.Days.ToString()).Replace("{H}", duration.Hours.ToString()).Replace("{M}", duration.Minutes.ToString())
+				.Replace("{B}", FormatDate(calendar, StartDate)).Replace("{E}", FormatDate(calendar, EndDate));
 		}
 
 		protected override void RenderDesigner(HtmlTextWriter htmlWriter)

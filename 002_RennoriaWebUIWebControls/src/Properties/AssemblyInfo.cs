@@ -7,3 +7,4 @@ using System.Web.UI;
 [assembly: WebResource("R.A.minus.gif", "image/gif")]
 [assembly: WebResource("R.A.scrl_left.gif", "image/gif")]
 [assembly: WebResource("R.A.scrl_right.gif", "image/gif")]
+[assembly: WebResource("R.A.recurrence.gif", "image/gif")]
