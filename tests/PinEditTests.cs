@@ -1,8 +1,10 @@
 using System;
 using System.ComponentModel;
 using System.Drawing.Design;
+using System.IO;
 using System.Text.RegularExpressions;
 using System.Web;
+using System.Web.Hosting;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Solberix.Components.Web.pinEdit;
@@ -64,6 +66,29 @@ namespace Tests
             post["__ed_State"] = "new";
             PageHost.Run(Page(), post);
             Assert.Equal(("new", 1), (edit.Text, changes));
+        }
+
+        /// <summary>The example site in an application domain of its own, as the host runs it.</summary>
+        public class ExampleSite : MarshalByRefObject
+        {
+            public string Get(string page)
+            {
+                var writer = new StringWriter();
+                HttpRuntime.ProcessRequest(new SimpleWorkerRequest(page, "", writer));
+                return writer.ToString();
+            }
+        }
+
+        // The browser posts what is typed in the page's charset; the server reads UTF-8.
+        [Fact]
+        public void Example_DeclaresUtf8()
+        {
+            var site = Path.GetFullPath(Path.Combine(PageHost.SiteRoot, "../example"));
+            Directory.CreateDirectory(Path.Combine(site, "bin"));
+            foreach (var file in new[] { "Tests.dll", "Solberix.Components.Web.pinEdit.dll", "Rennoria.Web.UI.WebControls.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(site, "bin", file), true);
+            var host = (ExampleSite)ApplicationHost.CreateApplicationHost(typeof(ExampleSite), "/", site);
+            Assert.Matches("<head>\\s*<meta charset=\"utf-8\">", host.Get("Default.aspx"));
         }
 
         [Fact]
