@@ -412,7 +412,8 @@ namespace Rennoria.Web.UI.WebControls
 		{
 			int seconds = 0;
 			
-			bool isAllDayEvent = true;
+			bool isAllDayEvent = Util.ItemData.IsDayTopItem(item, item.DisplayStartDate.Date, ParentEventCalendar.Day.StartHour,
+				ParentEventCalendar.Day.EndHour, ParentEventCalendar.Calendar);
 			switch(ParentEventCalendar.Mode)
 			{
 				case CalendarMode.MultiMonths:
