@@ -2140,7 +2140,7 @@ namespace Rennoria.Web.UI.WebControls
       int colspan = 0;
       // The span is the sum of the per-day column spans across the item's days, starting at
       // startCell. Days that are wider than one column therefore stretch the bar.
-      for(int i = 0, j = item.DisplayEndDate.Subtract(item.DisplayStartDate).Days + 1; i < j; i ++)
+      for(int i = 0, j = item.DisplayEndDate.Date.Subtract(item.DisplayStartDate.Date).Days + 1; i < j; i ++)
       {
         colspan += dayColumnSpans[startCell + i];
       }
