@@ -88,9 +88,9 @@ namespace Rennoria.Web.UI.WebControls
 			HtmlTextWriter writer = new HtmlTextWriter(sw);
 			page.RenderControl(writer);
 			string szPage = sb.ToString();
-			// The offset of 27 skips the matched prefix plus the opening quote, so the substring
+			// The offset of 26 skips the matched prefix, which ends with the opening quote, so the substring
 			// starts at the first character of the view state value.
-			int nPos1 = szPage.IndexOf("name=\"__VIEWSTATE\" value=\"") + 27;
+			int nPos1 = szPage.IndexOf("name=\"__VIEWSTATE\" value=\"") + 26;
 			int nPos2 = szPage.IndexOf("\"", nPos1);
 			Util.SetPrivateField(page, typeof(Page), "_fOnFormRenderCalled", true);
 			return szPage.Substring(nPos1, nPos2 - nPos1);
