@@ -1366,7 +1366,7 @@ namespace Rennoria.Web.UI.WebControls {
 
                             // This second piece covers only the Sunday itself. It is added only if
                             // the item has started before Monday 00:00 that follows.
-                            if (item.DisplayEndDate >= endOfRowSunday)
+                            if (item.DisplayEndDate >= endOfRowSunday.Date)
                             {
                                 if (item.DisplayStartDate < Calendar.AddDays(endOfRowSunday, 1).Date)
                                 {
