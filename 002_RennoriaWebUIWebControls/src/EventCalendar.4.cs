@@ -397,7 +397,7 @@ namespace Rennoria.Web.UI.WebControls
 			{
 				// When only work days are shown, an item is skipped if it covers no working day at
 				// all.
-				for (DateTime i = item.DisplayStartDate; i <= item.DisplayEndDate; i = Calendar.AddDays(i, 1))
+				for (DateTime i = item.DisplayStartDate.Date; i <= item.DisplayEndDate; i = Calendar.AddDays(i, 1))
 				{
 					if (GetItemsForTimelineMode_IsWorkingDate(i))
 					{
