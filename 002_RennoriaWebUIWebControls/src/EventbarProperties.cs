@@ -80,8 +80,7 @@ namespace Rennoria.Web.UI.WebControls
 		internal string _DefaultSpanFromIndicator = "&lt;";
 		internal string _DefaultSpanToIndicator = "&gt;";
 		/// <summary>
-		/// This default is true, but the property's DefaultValue attribute says false, so the
-		/// designer treats true as a changed value and persists it.
+		/// This default is true, matching the property's DefaultValue attribute.
 		/// </summary>
 		internal bool _DefaultShowBackColorForBarOnly = true;
 
@@ -759,7 +758,7 @@ namespace Rennoria.Web.UI.WebControls
 		}
 
 		[
-		DefaultValue(false),
+		DefaultValue(true),
 		NotifyParentProperty(true),
 		ResDescription("ATT_Eventbar_ShowBackColorForBarOnly"),
 		]
