@@ -135,7 +135,7 @@ namespace Rennoria.Web.UI.WebControls
 
 		[
 		Category("Appearance"),
-		DefaultValue(true),
+		DefaultValue(false),
 		Description("Gets or sets a value indicating whether the holiday repeats.")
 		]
 		public bool Repeat
