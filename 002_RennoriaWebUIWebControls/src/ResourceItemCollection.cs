@@ -70,7 +70,14 @@ namespace Rennoria.Web.UI.WebControls
             set
             {
                 // The cast throws InvalidCastException for any value that is not a ResourceItem.
-                _items[index] = (ResourceItem)value;
+                ResourceItem item = (ResourceItem)value;
+                SetItemProperties(item);
+                _items[index] = item;
+                if (_isTrackingViewState)
+                {
+                    ((IStateManager)item).TrackViewState();
+                    _saveAll = true;
+                }
             }
         }
 
@@ -354,7 +361,7 @@ namespace Rennoria.Web.UI.WebControls
                         ResourceItem item = new ResourceItem();
                         ((IStateManager)item).LoadViewState(states[i]);
                         SetItemProperties(item);
-                        _items.Add(item);
+                        Add(item);
                     }
                 }
             }
@@ -391,7 +398,8 @@ namespace Rennoria.Web.UI.WebControls
         object IStateManager.SaveViewState()
         {
             // Each item is marked dirty first so that it returns its complete state rather than
-            // only its changes. An empty list saves as null.
+            // only its changes. In the full form an empty list is still saved, so a cleared list
+            // stays empty after loading.
             if (_saveAll)
             {
                 ArrayList allItems = new ArrayList(this.Count);
@@ -402,12 +410,7 @@ namespace Rennoria.Web.UI.WebControls
                     allItems.Add(((IStateManager)item).SaveViewState());
                 }
 
-                if (allItems.Count > 0)
-                {
-                    return allItems;
-                }
-
-                return null;
+                return allItems;
             }
 
             // Only items with changes are kept, along with their positions. For example, with
