@@ -391,6 +391,7 @@ namespace Rennoria.Web.UI.WebControls
 
 				writer.RenderEndTag();
 			}
+			writer.RenderEndTag();
 			RegisterTimelineProView(groups);
 		}
 
