@@ -179,7 +179,8 @@ namespace Rennoria.Web.UI.WebControls
 		}
 
 		/// <summary>
-		/// Returns null when there is nothing to save.
+		/// Returns null when there is nothing to save. A full save returns the lists even when they
+		/// are empty, so a cleared list stays empty after loading.
 		/// </summary>
 		object IStateManager.SaveViewState()
 		{
@@ -195,11 +196,7 @@ namespace Rennoria.Web.UI.WebControls
 					types.Add(item.GetType());
 					viewStates.Add(((IStateManager)item).SaveViewState());
 				}
-				if (viewStates.Count > 0)
-				{
-					return new Pair(types, viewStates);
-				}
-				return null;
+				return new Pair(types, viewStates);
 			}
 			else
 			{

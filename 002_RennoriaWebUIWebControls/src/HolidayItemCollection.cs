@@ -77,7 +77,14 @@ namespace Rennoria.Web.UI.WebControls
 			}
       set 
 			{
-				_items[index] = (HolidayItem)value;
+				HolidayItem item = (HolidayItem)value;
+				SetItemProperties(item);
+				_items[index] = item;
+				if (_isTrackingViewState) 
+				{
+					((IStateManager)item).TrackViewState();
+					_saveAll = true;
+				}
 			}
     }
 
@@ -372,7 +379,7 @@ namespace Rennoria.Web.UI.WebControls
 						HolidayItem item = new HolidayItem();
 						((IStateManager)item).LoadViewState(viewStates[i]);
 						SetItemProperties(item);
-						_items.Add(item);
+						Add(item);
 					}
 				}
 			}
@@ -405,7 +412,8 @@ namespace Rennoria.Web.UI.WebControls
     
 
 		/// <summary>
-		/// Returns null when there is nothing to save.
+		/// Returns null when there is nothing to save. A full save returns the list even when it is
+		/// empty, so a cleared list stays empty after loading.
 		/// </summary>
 		object IStateManager.SaveViewState() 
 		{
@@ -419,11 +427,7 @@ namespace Rennoria.Web.UI.WebControls
 					item.SetViewStateDirty();
 					viewStates.Add(((IStateManager)item).SaveViewState());
 				}
-				if (viewStates.Count > 0) 
-				{
-					return viewStates;
-				}
-				return null;
+				return viewStates;
 			}
 			else 
 			{
