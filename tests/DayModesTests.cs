@@ -103,6 +103,9 @@ namespace Tests
             // The three client-laid-out views start hidden; the client script shows them.
             Assert.Equal(mode == CalendarMode.Day || mode == CalendarMode.WorkWeek || mode == CalendarMode.ResourceDay,
                 Regex.IsMatch(html, "id=\"cal_main\"[^>]*visibility:hidden"));
+            // Every element that the view opens is closed again.
+            foreach (var tag in new[] { "span", "div", "table", "tr", "td" })
+                Assert.Equal(Regex.Matches(html, "<" + tag + "[ >]").Count, Regex.Matches(html, "</" + tag + ">").Count);
         }
 
         [Fact]
@@ -146,6 +149,15 @@ namespace Tests
             Matches(@"cal_D_TE"">(<div[^>]*>\s*(&lt;)?<a>(Trip|Fair)</a>(&gt;)?\s*</div>){2}</span>", day);
             Matches(@"cal_D_SE""><div id=""cal_E\d+""[^>]*>\s*<a>Dentist</a>\s*</div></span>", day);
             Matches(@"\['cal_E\d+','','2026-3-27-0-0-0','2026-3-27-23-59-59','2026-3-27-0-0-0','2026-3-27-23-59-59'", day);
+        }
+
+        [Fact]
+        public void Timeline_WorkDaysOnly_KeepsAnItemThatReachesAWorkDay()
+        {
+            // Saturday 22:00 to Monday 08:00: Monday is a work day.
+            var html = Run(CalendarMode.Timeline, new DateTime(2026, 3, 4), Table(new[] { "Late", "2026-03-07 22:00", "2026-03-09 08:00" }),
+                c => c.Timeline.ShowWorkDaysOnly = true);
+            Assert.Contains("<a>Late</a>", html);
         }
 
         [Fact]
