@@ -43,7 +43,7 @@ namespace Rennoria.Web.UI.WebControls
 			string name )
 		{
 			// A null culture makes ResourceManager use the current UI culture.
-			return GetObject((CultureInfo)null, name);
+			return GetObject(null, name);
 		}
 
 		public static object GetObject(
@@ -62,7 +62,7 @@ namespace Rennoria.Web.UI.WebControls
 		public static string GetString(
 			string name )
 		{
-			return GetString((CultureInfo)null, name);
+			return GetString(null, name);
 		}
 
 		public static string GetString(

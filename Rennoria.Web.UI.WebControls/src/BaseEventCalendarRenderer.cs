@@ -491,12 +491,12 @@ namespace Rennoria.Web.UI.WebControls
 							// month 11 of one year to month 2 of the next gives 3.
 							int month2 = (Calendar.GetYear(rowcolStartDate)*12) + Calendar.GetMonth(rowcolStartDate);
 							int month1 = (Calendar.GetYear(item.DisplayStartDate)*12) + Calendar.GetMonth(item.DisplayStartDate);
-							return (int)((month1-month2)/ParentEventCalendar.TimelinePro.TimeInterval);
+							return (month1-month2)/ParentEventCalendar.TimelinePro.TimeInterval;
 							
 						case Timescale.Year:
 							int year2 = Calendar.GetYear(rowcolStartDate);
 							int year1 = Calendar.GetYear(item.DisplayStartDate);
-							return (int)((year1-year2)/ParentEventCalendar.TimelinePro.TimeInterval);
+							return (year1-year2)/ParentEventCalendar.TimelinePro.TimeInterval;
 					}
 				}
 			}
@@ -526,12 +526,12 @@ namespace Rennoria.Web.UI.WebControls
 						case Timescale.Month:
 							int month1 = (Calendar.GetYear(item.DisplayStartDate)*12) + Calendar.GetMonth(item.DisplayStartDate);
 							int month2 = (Calendar.GetYear(item.DisplayEndDate)*12) + Calendar.GetMonth(item.DisplayEndDate);
-							total = Math.Max(total, (int)((month2-month1)/ParentEventCalendar.TimelinePro.TimeInterval));
+							total = Math.Max(total, (month2-month1)/ParentEventCalendar.TimelinePro.TimeInterval);
 							break;
 						case Timescale.Year:
 							int year1 = Calendar.GetYear(item.DisplayStartDate);
 							int year2 = Calendar.GetYear(item.DisplayEndDate);
-							total = Math.Max(total, (int)((year2-year1)/ParentEventCalendar.TimelinePro.TimeInterval));
+							total = Math.Max(total, (year2-year1)/ParentEventCalendar.TimelinePro.TimeInterval);
 							break;
 					}
 					return total;

@@ -23,7 +23,7 @@ namespace Rennoria.Web.UI.WebControls
 			// An empty field name means the column is not mapped, so the default is returned
 			// without touching the data item.
 			if(itemDataField.Length > 0) {
-				return (string) DataBinder.GetPropertyValue(dataItem, itemDataField, null);
+				return DataBinder.GetPropertyValue(dataItem, itemDataField, null);
 			}
 			else {
 				return defaultValue;
@@ -160,7 +160,7 @@ namespace Rennoria.Web.UI.WebControls
 					DataBinder.GetPropertyValue(dataItem, this.ItemDataKeyField));
 			}
 			else {
-				this.ItemDataKeysArray.Add((object) null);
+				this.ItemDataKeysArray.Add(null);
 			}
 
 			if(dataItem != null && this.SupportGroupByChecked())

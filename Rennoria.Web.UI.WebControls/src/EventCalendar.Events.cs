@@ -1210,7 +1210,7 @@ namespace Rennoria.Web.UI.WebControls {
             // Number of months shown. Example: March of one year to February of the next with 12
             // months per year gives 1*12 + (2-3+1) = 12.
             int itemCount = (Calendar.GetYear(DisplayLastDay) - Calendar.GetYear(DisplayFirstDay)) * monthCount + (Calendar.GetMonth(DisplayLastDay) - Calendar.GetMonth(DisplayFirstDay) + 1);
-            int rowCount = (int)Math.Ceiling((double)itemCount / (double)Year.MonthsPerRow);
+            int rowCount = (int)Math.Ceiling((double)itemCount / Year.MonthsPerRow);
             for (int row = 0; row < rowCount; row++)
             {
                 for (int col = 1; col <= Year.MonthsPerRow; col++)

@@ -236,7 +236,7 @@ namespace Rennoria.Web.UI.WebControls
 			int index = 0;
 			// The number of group-by values is read from the first item and used for every item,
 			// so all items are expected to carry at least that many.
-			int count = ((CalendarItem)this.InnerItems[0]).GroupBys.Count;
+			int count = this.InnerItems[0].GroupBys.Count;
 			int j;
 			string groupByValue;
 

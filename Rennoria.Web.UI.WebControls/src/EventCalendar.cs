@@ -300,7 +300,7 @@ namespace Rennoria.Web.UI.WebControls
 										  +(Calendar.GetMonth(DisplayLastDay)-Calendar.GetMonth(DisplayFirstDay)+1);
 							// Depends on RenderColumns, so the Year column count has to be valid
 							// before rows are read in these modes.
-							_RenderRows = (int) Math.Ceiling((double)numMonths/(double)RenderColumns);
+							_RenderRows = (int) Math.Ceiling((double)numMonths/RenderColumns);
 							break;
 
 						case CalendarMode.MultiMonths:
@@ -332,13 +332,13 @@ namespace Rennoria.Web.UI.WebControls
 								// The +1 counts both end days. Example: 14 days shown at 3 per row
 								// gives ceil(14/3) = 5 rows.
 								int ch=maxD.Subtract(minD).Days+1;
-								_RenderRows = (int) Math.Ceiling((double)ch / (double) RenderColumns);
+								_RenderRows = (int) Math.Ceiling((double)ch / RenderColumns);
 							}
 							else
 							{
 								// With weekend days stacked, the week takes 6 slots, so the rows
 								// are ceil(6 / columns). Example: 3 per row gives 2 rows.
-								_RenderRows = (int) Math.Ceiling((double) 6 / (double) RenderColumns);
+								_RenderRows = (int) Math.Ceiling((double) 6 / RenderColumns);
 							}
 							break;
 
@@ -348,13 +348,13 @@ namespace Rennoria.Web.UI.WebControls
 							// Each row is one time slot between the start and end hour. Example: 8
 							// to 18 with a 30 minute interval gives (10*60)/30 = 20 rows. A
 							// partial last slot is rounded up to a full row.
-							_RenderRows = (int) Math.Ceiling((double)(((double)Day.EndHour - (double)Day.StartHour) * 60) / (double)Day.TimeInterval);
+							_RenderRows = (int) Math.Ceiling((double)(((double)Day.EndHour - (double)Day.StartHour) * 60) / Day.TimeInterval);
 							break;
 						case CalendarMode.GridDay:
 							// The slot count is rounded up first, then spread over CellsPerRow
 							// cells per row. Example: 20 slots with 6 per row gives ceil(20/6) = 4
 							// rows.
-							_RenderRows = (int) Math.Ceiling(Math.Ceiling((double)(((double)Day.EndHour - (double)Day.StartHour) * 60) / (double)Day.TimeInterval) / (double)Day.CellsPerRow);
+							_RenderRows = (int) Math.Ceiling(Math.Ceiling((double)(((double)Day.EndHour - (double)Day.StartHour) * 60) / Day.TimeInterval) / Day.CellsPerRow);
 							break;
 					}
 				}

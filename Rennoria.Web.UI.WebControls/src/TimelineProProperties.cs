@@ -152,8 +152,8 @@ public sealed class TimelineProProperties : ModeProperties {
                 // zero value since the field is never assigned here.
                 int rows = this.HeaderRows.Count;
                 if (rows>0){
-                    // This cast requires every entry in HeaderRows to be a Timescale value.
-                    return (Timescale)this.HeaderRows[rows-1];
+                    // The indexer requires every entry in HeaderRows to be a Timescale value.
+                    return this.HeaderRows[rows-1];
                 }
                 return this._DefaultTimescale;
 			}

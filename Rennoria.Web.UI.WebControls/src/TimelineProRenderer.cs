@@ -33,7 +33,7 @@ namespace Rennoria.Web.UI.WebControls
 		private int GroupLevels{
 			get{
 				if(_GroupLevels<0 && ParentEventCalendar.InnerItems.Count>0){
-					int levels=((CalendarItem)ParentEventCalendar.InnerItems[0]).GroupBys.Count;
+					int levels=ParentEventCalendar.InnerItems[0].GroupBys.Count;
 					_GroupLevels=levels;
 				}
 				return Math.Max(_GroupLevels, 0);
@@ -423,7 +423,7 @@ namespace Rennoria.Web.UI.WebControls
 			ArrayList ret=new ArrayList();
 
 			for(int i=TimelinePro.HeaderRows.Count,k=0;k<i;k++){
-				Timescale t=(Timescale)TimelinePro.HeaderRows[k];
+				Timescale t=TimelinePro.HeaderRows[k];
 
 				string cellIdPrefix=string.Empty;
 				if(k==i-1){

@@ -1544,7 +1544,7 @@ namespace Rennoria.Web.UI.WebControls
 				int count = 0;
 				// Sunday is day 0. Weekdays are Monday to Friday, and the starting day counts when
 				// it qualifies.
-				if (!(day == DayOfWeek.Saturday || (int)day == 0))
+				if (!(day == DayOfWeek.Saturday || day == DayOfWeek.Sunday))
 				{
 					count++;
 				}
@@ -1552,7 +1552,7 @@ namespace Rennoria.Web.UI.WebControls
 				{
 					d = calendar.AddDays(d, step);
 					day = calendar.GetDayOfWeek(d);
-					if (!(day == DayOfWeek.Saturday || (int)day == 0))
+					if (!(day == DayOfWeek.Saturday || day == DayOfWeek.Sunday))
 					{
 						count++;
 					}
@@ -1572,7 +1572,7 @@ namespace Rennoria.Web.UI.WebControls
 				DateTime d = firstdayofMonth;
 				DayOfWeek day = calendar.GetDayOfWeek(d);
 				int count = 0;
-				if (day == DayOfWeek.Saturday || (int)day == 0)
+				if (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday)
 				{
 					count++;
 				}
@@ -1580,7 +1580,7 @@ namespace Rennoria.Web.UI.WebControls
 				{
 					d = calendar.AddDays(d, step);
 					day = calendar.GetDayOfWeek(d);
-					if (day == DayOfWeek.Saturday || (int)day == 0)
+					if (day == DayOfWeek.Saturday || day == DayOfWeek.Sunday)
 					{
 						count++;
 					}
@@ -1589,9 +1589,9 @@ namespace Rennoria.Web.UI.WebControls
 			}
 			internal static bool IsSameWeek(DateTime date, DateTime datetocheck, DayOfWeek firstday, Calendar calendar)
 			{
-				// GetHashCode of an enum value returns its numeric value, so Sunday is 0. A value
+				// The numeric value of the day is taken, so Sunday is 0. A value
 				// of 7 is folded to Sunday.
-				int firstDayOfWeek = ((Object)firstday).GetHashCode();
+				int firstDayOfWeek = (int)firstday;
 				if (firstDayOfWeek == 7)
 				{
 					firstDayOfWeek = 0;

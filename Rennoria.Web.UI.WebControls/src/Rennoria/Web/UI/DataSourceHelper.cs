@@ -48,7 +48,7 @@ namespace Rennoria.Web.UI
 				{
 					// A single-list IListSource is returned directly, without looking at
 					// dataMember.
-					return ( IEnumerable ) list;
+					return list;
 				}
 
 				// A list collection that is not an ITypedList falls through and the method returns
