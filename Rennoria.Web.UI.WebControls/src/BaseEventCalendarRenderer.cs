@@ -412,8 +412,6 @@ namespace Rennoria.Web.UI.WebControls
 		{
 			int seconds = 0;
 			
-			bool isAllDayEvent = Util.ItemData.IsDayTopItem(item, item.DisplayStartDate.Date, ParentEventCalendar.Day.StartHour,
-				ParentEventCalendar.Day.EndHour, ParentEventCalendar.Calendar);
 			switch(ParentEventCalendar.Mode)
 			{
 				case CalendarMode.MultiMonths:
@@ -426,6 +424,8 @@ namespace Rennoria.Web.UI.WebControls
 				case CalendarMode.WorkWeek :
 				case CalendarMode.Day :
 				case CalendarMode.ResourceDay :
+					bool isAllDayEvent = Util.ItemData.IsDayTopItem(item, item.DisplayStartDate.Date, ParentEventCalendar.Day.StartHour,
+						ParentEventCalendar.Day.EndHour, ParentEventCalendar.Calendar);
 					seconds = isAllDayEvent ? 24*60*60 : ParentEventCalendar.Day.TimeInterval*60;
 					break;
 				case CalendarMode.GridDay:

@@ -378,7 +378,6 @@ namespace Rennoria.Web.UI.WebControls
 					{
 						HolidayItem item = new HolidayItem();
 						((IStateManager)item).LoadViewState(viewStates[i]);
-						SetItemProperties(item);
 						Add(item);
 					}
 				}

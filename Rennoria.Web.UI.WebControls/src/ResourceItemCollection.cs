@@ -360,7 +360,6 @@ namespace Rennoria.Web.UI.WebControls
                     {
                         ResourceItem item = new ResourceItem();
                         ((IStateManager)item).LoadViewState(states[i]);
-                        SetItemProperties(item);
                         Add(item);
                     }
                 }
