@@ -115,9 +115,11 @@ namespace Tests
 		public void HolidayAndResourceData_BoundTables()
 		{
 			var h = new DataTable();
-			foreach (var c in new[] { "Name", "Date", "Css", "Repeat", "Mode" }) h.Columns.Add(c);
+			foreach (var c in new[] { "Name", "Date", "Css", "Repeat", "Mode", "Day" }) h.Columns.Add(c);
 			h.Rows.Add("Founders Day", "2026-03-09", "cssHoliday", "false", "");
 			h.Rows.Add("Spring Fair", "2020-03-20", "", "true", "Year");
+			// Yearly on the 5th from 20 March 2026: none in March 2026.
+			h.Rows.Add("Kickoff", "2026-03-20", "", "true", "Year", "5");
 			var r = new DataTable();
 			foreach (var c in new[] { "Value", "Name", "Available", "Unavailable" }) r.Columns.Add(c);
 			r.Rows.Add("r1", "Room One", "[8;12][13;17]", "");
@@ -126,7 +128,7 @@ namespace Tests
 			{
 				cal.HolidayData.DataSource = h;
 				cal.HolidayData.NameField = "Name"; cal.HolidayData.DateField = "Date"; cal.HolidayData.CssClassField = "Css";
-				cal.HolidayData.RepeatField = "Repeat"; cal.HolidayData.RepeatModeField = "Mode";
+				cal.HolidayData.RepeatField = "Repeat"; cal.HolidayData.RepeatModeField = "Mode"; cal.HolidayData.RepeatDayOfMonthField = "Day";
 				cal.ResourceData.DataSource = r;
 				cal.ResourceData.ValueField = "Value"; cal.ResourceData.NameField = "Name";
 				cal.ResourceData.AvailableTimeField = "Available"; cal.ResourceData.UnavailableTimeField = "Unavailable";
@@ -134,6 +136,7 @@ namespace Tests
 			var month = Run(CalendarMode.Month, setup);
 			Assert.Contains("<span class=\"cssHoliday qwsecs\">Founders Day</span>", month);
 			Assert.Contains(">Spring Fair</span>", month);
+			Assert.DoesNotContain("Kickoff", month);
 			// Only a name and a date mapped: the holiday does not repeat.
 			var plain = Run(CalendarMode.Month, cal => { setup(cal); cal.HolidayData.CssClassField = cal.HolidayData.RepeatField = cal.HolidayData.RepeatModeField = ""; });
 			Assert.Contains(">Founders Day</span>", plain);
@@ -157,6 +160,7 @@ namespace Tests
 		[InlineData(RepeatMode.MonthWeekday, "2026-03-02", 1, "0010000", 2, 0, false, 0, "", "", "", "03-10 04-14 05-12 06-09")]
 		[InlineData(RepeatMode.MonthWeekday2, "2026-03-02", 1, "0000010", -1, 0, false, 0, "", "", "", "03-27 04-24 05-29 06-26")]
 		[InlineData(RepeatMode.Year, "2025-03-02", 1, "", 0, 0, false, 0, "", "", "", "2025-03-02 2026-03-02")]
+		[InlineData(RepeatMode.Year, "2025-03-20", 1, "", 0, 5, false, 1, "", "", "", "2026-03-05")]
 		[InlineData(RepeatMode.Day, "2026-03-02", 7, "", 0, 0, false, 1, "", "", "[2026-03-20 09:00;2026-03-20 10:00]", "03-02 03-20")]
 		public void Recurrence_CreateRepeatItems(RepeatMode mode, string start, int periodic, string weekday, int weekNumber, int dayOfMonth, bool autoAdjust,
 			int occurrences, string endDate, string exclude, string include, string expected)

@@ -540,9 +540,10 @@ namespace Rennoria.Web.UI
 				itemEndDate = calendar.AddDays(itemStartDate, eventSpanDays - 1);
 				itemEndDate = itemEndDate.Date.Add(eventEndDateTime);
 
-				// Unlike the other modes every generated year is counted, even one before the
-				// item's start date.
-				numberOfRepeat++;
+				// As in the other modes, a repeat day before the item's start date in its first
+				// year is neither counted nor added.
+				if (itemStartDate >= item.StartDate)
+					numberOfRepeat++;
 
 				// exceed number of repeat or exceed end date of event repeatment
 				if (numberOfRepeat > item.RepeatEndOccurrences && item.RepeatEndOccurrences > 0)
@@ -557,7 +558,7 @@ namespace Rennoria.Web.UI
 					return;
 				}
 
-				if (itemEndDate.Date >= startDate && !IsExclude(item, itemStartDate))
+				if (itemStartDate >= item.StartDate && itemEndDate.Date >= startDate && !IsExclude(item, itemStartDate))
 				{
 					CalendarItem newItem = (CalendarItem)item.Clone();
 					newItem.StartDate = itemStartDate;

@@ -540,9 +540,9 @@ namespace Rennoria.Web.UI
 					return;
 				}
 
-				// Unlike the other Repeat methods, this does not check item.Date; dates earlier
-				// than it are added if they fall on or after startDate.
-				if ( newDt.Date >= startDate ) 
+				// As in the other Repeat methods, a repeat day before item.Date in its first year
+				// is not added.
+				if ( newDt >= item.Date && newDt.Date >= startDate ) 
 				{
 					HolidayItem newItem = (HolidayItem)item.Clone();
 					newItem.Date = newDt;
