@@ -161,6 +161,26 @@ namespace Tests
         }
 
         [Fact]
+        public void Timeline_OverlappingOccurrencesOfARepeatingItem_EachHaveTheirBar()
+        {
+            // Four two-day shifts a day apart: rows 4th-5th, 6th-7th and 5th-6th, 7th-8th, each row after its title cell.
+            Action<TestPage> build = p =>
+            {
+                var cal = Calendars.New();
+                cal.Mode = CalendarMode.Timeline;
+                cal.VisibleDate = new DateTime(2026, 3, 4);
+                cal.Items.Add(new CalendarItem { Title = "Shift", StartDate = new DateTime(2026, 3, 4, 9, 0, 0), EndDate = new DateTime(2026, 3, 5, 17, 0, 0),
+                    Repeat = true, RepeatMode = RepeatMode.Day, RepeatEndOccurrences = 4 });
+                p.Form1.Controls.Add(cal);
+                p.Load += (s, e) => { if (!p.IsPostBack) cal.DataBind(); };
+            };
+            var html = PageHost.Run(new TestPage { Build = build });
+            // Two title cells and four bars, and the same again from view state on a postback.
+            foreach (var page in new[] { html, PageHost.Run(new TestPage { Build = build }, PageHost.PostBack(html)) })
+                Assert.Equal("2 4", Regex.Matches(page, @"<td id=""cal_E\d+"" valign").Count + " " + Regex.Matches(page, @"<td id=""cal_E\d+"" colspan=""2""").Count);
+        }
+
+        [Fact]
         public void MaxDisplayItems_ShowsTheFirstItemsAndAMoreLink()
         {
             var data = Table(

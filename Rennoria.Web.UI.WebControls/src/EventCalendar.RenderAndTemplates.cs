@@ -1057,12 +1057,14 @@ namespace Rennoria.Web.UI.WebControls
 			bool flag = false;
 
 			// A Timeline row starts when the title changes, or when a different item with the same
-			// title starts before the previous one ends. For example, a second item running 9–11
-			// after a first running 8–10 opens a new row.
+			// title, or another occurrence of the same repeating item, starts before the previous one
+			// ends. For example, a second item running 9–11 after a first running 8–10 opens a new
+			// row. A restored title clone and its own bar share ItemIndex and start, so the bar
+			// stays in the clone's row.
 			if (this.Mode == CalendarMode.Timeline) {
 				if (item.Title != lastItem.Title) {
 					flag = true;
-				} else if (item.ItemIndex != lastItem.ItemIndex && item.DisplayStartDate < lastItem.DisplayEndDate) {
+				} else if ((item.ItemIndex != lastItem.ItemIndex || item.DisplayStartDate != lastItem.DisplayStartDate) && item.DisplayStartDate < lastItem.DisplayEndDate) {
 					flag = true;
 				}
 			}
