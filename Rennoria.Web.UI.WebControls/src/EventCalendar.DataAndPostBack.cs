@@ -885,11 +885,11 @@ namespace Rennoria.Web.UI.WebControls
 		
 
 				}
-					// MonthClicked, 2008-10
+					// MonthClicked, 200810
 				else if(eventArgument.StartsWith("MonthClicked"))
 				{
-					// The month argument is a fixed four-digit year followed by a separator and
-					// the month, as in "MonthClicked,2008-10".
+					// The month argument is the yyyymm key that the Year and FullYear views post, a
+					// fixed four-digit year followed by the month, as in "MonthClicked,200810".
 					string year = eventArgument.Substring(eventArgument.IndexOf(",")+1, 4);
 					string month = eventArgument.Substring(eventArgument.IndexOf(",")+5);
 					
